@@ -1,0 +1,5 @@
+using alsanor.spiritbubbles.foundation;
+
+public class FlyingIconWithParticlesPool : BehaviourPool<FlyingIcon>
+{
+}

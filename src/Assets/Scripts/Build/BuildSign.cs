@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace alsanor.spiritbubbles.city
+{
+	public class BuildSign : MonoBehaviour
+	{
+		public SpriteRenderer spriteRenderer;
+	}
+}

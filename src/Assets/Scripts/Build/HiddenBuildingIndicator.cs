@@ -1,0 +1,11 @@
+using UnityEngine;
+
+using TMPro;
+
+namespace alsanor.spiritbubbles.city
+{
+	public class HiddenBuildingIndicator : MonoBehaviour
+	{
+		public SpriteRenderer spriteRenderer;
+	}
+}

@@ -1,0 +1,44 @@
+using System.Collections;
+using alsanor.spiritbubbles.application;
+
+namespace alsanor.spiritbubbles.city
+{
+    public class SelectMonumentCommand : BaseAsyncCommand
+    {
+        [Inject]
+        public CommandFactory _commandFactory { private get; set; }
+        [Inject]
+        public CityModel _cityModel { private get; set; }
+        [Inject]
+        public ContentService _contentService { private get; set; }
+
+        public UnityEngine.Coroutine ExecuteAsync(NodePath nodePath)
+        {
+            return StartCoroutine(Run(nodePath));
+        }
+
+        IEnumerator Run(NodePath nodePath)
+        {
+            _commandFactory.Get<PlaySoundCommand>().Execute(Sounds.City.MONUMENT_SELECTED);
+
+            if (_cityModel.IsBuildingBuilt(nodePath))
+            {
+                yield return _commandFactory.Get<ShowModalDialogCommand<AlreadyBuiltDialogRoot>>()
+                                            .ExecuteAsync(dialog => dialog.Configure(nodePath));
+            }
+            else
+            {
+                yield return _commandFactory.Get<ShowBuildDialogCommand<BuildMonumentDialogRoot>>().ExecuteAsync(nodePath);
+                
+                bool isLastMonumentInLastCity = _cityModel.IsBuildingEndOfCity(nodePath) && _contentService.GetWorldCities().IsLastCity(nodePath.city);
+                if (_cityModel.IsBuildingBuilt(nodePath))
+                {
+                    if (isLastMonumentInLastCity)
+                    {
+                        yield return _commandFactory.Get<ShowModalDialogCommand<EndOfContentDialogRoot>>().ExecuteAsync();   
+                    }
+                }
+            }
+        }
+    }
+}

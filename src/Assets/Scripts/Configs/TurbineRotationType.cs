@@ -1,0 +1,12 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    public enum TurbineRotationType
+    {
+        Right,
+        TopRight,
+        TopLeft,
+        Left,
+        BottomLeft,
+        BottomRight
+    }
+}

@@ -1,0 +1,13 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public enum CannonInputResultType
+    {
+        None,
+        Aim,
+        Shoot,
+        AimAndShoot,
+        PauseAiming,
+        StopAiming,
+        SwapBubbles,
+    }
+}

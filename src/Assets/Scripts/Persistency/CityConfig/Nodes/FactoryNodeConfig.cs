@@ -1,0 +1,30 @@
+using System;
+using System.Collections.Generic;
+
+namespace alsanor.spiritbubbles.city.config
+{
+    [Serializable]
+    public class FactoryNodeConfig : BaseCityNodeConfig, IBuildersDependentConfig
+    {
+		public string name;
+		
+        public List<Resource.Type> resourceOptions = new List<Resource.Type>();
+
+        public List<BuilderLocation> builders = new List<BuilderLocation>();
+
+        public NodePath GetPath()
+        {
+            return path;
+        }
+
+        public List<BuilderLocation> GetBuilders()
+        {
+            return new List<BuilderLocation>(builders);
+        }
+
+	    public BuildingType GetBuilderType()
+	    {
+		    return BuildingType.Factory;
+	    }
+    }
+}

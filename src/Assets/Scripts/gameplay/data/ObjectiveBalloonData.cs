@@ -1,0 +1,10 @@
+using System;
+using alsanor.spiritbubbles.foundation;
+
+namespace alsanor.spiritbubbles.gameplay
+{
+  public class ObjectiveBalloonData : BehaviourData<ObjectiveBalloonBehaviour>
+  {
+    public Boolean hasReachedTheTop;
+  }
+}

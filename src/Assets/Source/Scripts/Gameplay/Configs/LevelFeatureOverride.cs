@@ -1,0 +1,9 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    public enum LevelFeatureOverride
+    {
+        None,
+        SkipObjectiveDialog,
+        DisableSwapBubbles
+    }
+}

@@ -1,0 +1,8 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    public enum RepeatedColorsReductionType
+    {
+        Default,
+        Strong
+    }
+}

@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public enum BoostType
+    {
+        None,
+        RemoveHinge,
+        Fireball,
+        BombRush
+    }
+}

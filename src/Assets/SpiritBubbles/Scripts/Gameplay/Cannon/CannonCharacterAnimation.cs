@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public enum CannonCharacterAnimation
+    {
+        Idle,
+        Cheer,
+        Winning,
+        Losing,
+    }
+}

@@ -1,0 +1,8 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public enum ShotBubbleObstacleType
+    {
+        Generic,
+        Metal
+    }
+}

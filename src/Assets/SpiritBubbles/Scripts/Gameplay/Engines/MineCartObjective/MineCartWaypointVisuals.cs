@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public enum MineCartWaypointState
+    {
+        NotPassed,
+        Next,
+        NextActivated,
+        Passed
+    }
+}

@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    using foundation;
+
+    public interface IMovingElementsSensorEngine :
+        IBaseEngine
+    {
+        bool HasMovingElements();
+    }
+}

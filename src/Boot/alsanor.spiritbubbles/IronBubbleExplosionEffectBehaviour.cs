@@ -1,0 +1,19 @@
+using System.Collections;
+using UnityEngine;
+
+namespace alsanor.spiritbubbles.gameplay
+{
+	public class IronBubbleExplosionEffectBehaviour : BaseOverlayEffectBehaviour
+	{
+		public ParticleSystem effectParticleSystem;
+		
+		public IEnumerator ShowEffect()
+		{
+			effectParticleSystem.Play(true);
+			
+			yield return new WaitForParticleSystem(effectParticleSystem, true);
+
+			CleanUp();
+		}
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace alsanor.spiritbubbles
+{
+    public class AutoTest : MonoBehaviour
+    {
+    }
+}

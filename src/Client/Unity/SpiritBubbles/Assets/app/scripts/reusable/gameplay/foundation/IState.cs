@@ -1,0 +1,9 @@
+using strange.extensions.injector.api;
+
+namespace alsanor.spiritbubbles.gameplay.foundation
+{
+	public interface IState
+	{
+		void Start(IInjector injector, State previousState = null);
+	}
+}

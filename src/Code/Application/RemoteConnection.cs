@@ -1,0 +1,7 @@
+using System.Threading;
+using Newtonsoft.Json;
+using UnityEngine;
+using CancellationToken = System.Threading.CancellationToken;
+
+public class RemoteConnection : MonoBehaviour {
+}

@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+    public interface IAdjacentNodeScanner
+    {
+        float GetAdjacentNodeScanRadius();
+    }
+}

@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    [System.Serializable]
+    public class BlockInputSwitchConfig : BaseLogicSwitchConfig
+    {
+    }
+}

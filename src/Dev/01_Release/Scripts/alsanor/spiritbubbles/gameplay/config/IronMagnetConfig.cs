@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    [System.Serializable]
+    public class IronMagnetConfig : BaseTransformableConfig
+    {
+        public IronMagnetState state;
+        public IronMagnetStrength strength;
+        public float radius;
+    }
+}

@@ -1,0 +1,8 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    [System.Serializable]
+    public class PowerUpAttractorSwitchConfig : BaseLogicSwitchConfig
+    {
+        public int gridGroupRef;
+    }
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+namespace alsanor.spiritbubbles.foundation {
+	public abstract class BehaviourData<T> : IBehaviourData<T> where T : MonoBehaviour {
+		T IBehaviourData<T>.Behaviour { get; set; }
+	}
+}

@@ -1,0 +1,8 @@
+using UnityEngine;
+
+namespace alsanor.spiritbubbles.application {
+    public class ShopTab : MonoBehaviour {
+        public ShopTab() {
+        }
+    }
+}

@@ -1,0 +1,11 @@
+using System;
+using System.Collections.Generic;
+
+namespace alsanor.spiritbubbles.application
+{
+  [Serializable]
+  public class FireworkProbabilitySet
+  {
+    public List<int> relativeProbabilities = new List<int>();
+  }
+}

@@ -1,0 +1,9 @@
+using alsanor.spiritbubbles.foundation;
+
+namespace alsanor.spiritbubbles.gameplay
+{
+    public class GameplayStoryElementData : BehaviourData<GameplayStoryElementBehaviour>
+    {
+        public config.GameplayStoryElementType elementType;
+    }
+}

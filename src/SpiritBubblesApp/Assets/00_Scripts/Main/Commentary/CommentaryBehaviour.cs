@@ -1,0 +1,7 @@
+using UnityEngine;
+
+public class CommentaryBehaviour : MonoBehaviour
+{
+    [TextArea]
+    public string commentary;
+}

@@ -1,0 +1,6 @@
+namespace alsanor.spiritbubbles.application
+{
+    public class FacebookLoggingInPanel : BaseFacebookStatePanel
+    {
+    }
+}

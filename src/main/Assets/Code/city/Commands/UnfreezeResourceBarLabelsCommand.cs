@@ -1,0 +1,14 @@
+using UnityEngine;
+using alsanor.spiritbubbles.foundation;
+using alsanor.spiritbubbles.application;
+
+namespace alsanor.spiritbubbles.city {
+	public class UnfreezeResourceBarLabelsCommand : BaseCommand {
+		[Inject]
+		public AuxEnginesHolder _auxScenesHolder { private get; set; }
+
+		public void Execute() {
+			_auxScenesHolder.resourceBarEngine.UnfreezeDisplayAmountLabels();
+		}
+	}
+}

@@ -1,0 +1,9 @@
+namespace alsanor.spiritbubbles.gameplay
+{
+  public class TurbinePool : foundation.BehaviourPool<TurbineBehaviour>
+  {
+    public TurbinePool ()
+    {
+    }
+  }
+}
