@@ -8,10 +8,6 @@ using UnityEngine.EventSystems;
 using UnityEngine.UI;
 using alsanor.spiritbubbles.city;
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.foundation.backgroundmusic;
-using alsanor.spiritbubbles.levels;
-using alsanor.spiritbubbles.playerprogress.customization;
-using alsanor.spiritbubbles.scenery;
 using Random = UnityEngine.Random;
 using Void = Substance.Game.Void;
 

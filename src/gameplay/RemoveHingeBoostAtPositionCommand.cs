@@ -1,10 +1,8 @@
 using System.Collections.Generic;
 using UnityEngine;
 using alsanor.spiritbubbles.application;
-using alsanor.spiritbubbles.application.model;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.gameplay.config;
-using alsanor.spiritbubbles.gameplay.model;
 
 namespace alsanor.spiritbubbles.gameplay
 {

@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.gameplay.powerups;
 using Alsanor.Signals;
 
 namespace alsanor.spiritbubbles.gameplay

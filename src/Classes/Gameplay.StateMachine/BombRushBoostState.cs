@@ -3,7 +3,6 @@ using UnityEngine;
 
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.application;
-using alsanor.spiritbubbles.gameplay.foundation;
 
 namespace alsanor.spiritbubbles.gameplay
 {

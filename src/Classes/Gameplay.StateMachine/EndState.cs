@@ -5,7 +5,6 @@ using UnityEngine;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.city;
-using alsanor.spiritbubbles.gameplay.foundation;
 
 namespace alsanor.spiritbubbles.gameplay
 {

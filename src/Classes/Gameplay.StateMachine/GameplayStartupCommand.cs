@@ -4,7 +4,6 @@ using strange.extensions.injector.api;
 
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.city;
-using alsanor.spiritbubbles.foundation.serialization;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.gameplay.config;
 

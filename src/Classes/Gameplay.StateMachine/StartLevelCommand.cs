@@ -6,7 +6,6 @@ using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.gameplay.config;
 using alsanor.spiritbubbles.city;
-using alsanor.spiritbubbles.gameplay.foundation;
 
 namespace alsanor.spiritbubbles.gameplay
 {

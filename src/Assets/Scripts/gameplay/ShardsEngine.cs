@@ -10,7 +10,7 @@ namespace alsanor.spiritbubbles.gameplay
 		public void LaunchShardFrom(ShardData data, Vector2 position, Vector2 direction, float angle)
 		{
 			ShardBehaviour shard = shardsPool.Spawn(transform);
-			this.AttachBehaviourToData(data, shard);
+			AttachBehaviourToData(data, shard);
 			shard.SetColor(data.color);
 			shard.transform.SetParent(transform);
 			shard.transform.position = position;
@@ -21,7 +21,7 @@ namespace alsanor.spiritbubbles.gameplay
 
 		public void RemoveShard(ShardData shard)
 		{
-			ShardBehaviour behaviour = this.DetachDataBehaviour<ShardData, ShardBehaviour>(shard);
+			ShardBehaviour behaviour = DetachDataBehaviour<ShardData, ShardBehaviour>(shard);
 			shardsPool.Despawn(behaviour);
 		}
 	}

@@ -60,13 +60,13 @@ namespace alsanor.spiritbubbles.gameplay
 				SpikesBehaviour behaviour = prefab.GetComponent<SpikesBehaviour>();
 				behaviour.spikesEngine = this;
 
-				this.AttachBehaviourToData(spikesData, behaviour);
+				AttachBehaviourToData(spikesData, behaviour);
 			}
 		}
 
 		public void RemoveSpikes(SpikesData spikes)
 		{
-			SpikesBehaviour behaviour = this.DetachDataBehaviour<SpikesData, SpikesBehaviour>(spikes);
+			SpikesBehaviour behaviour = DetachDataBehaviour<SpikesData, SpikesBehaviour>(spikes);
 			spriteRemovalAnimator.PlayRemovalAnimation(behaviour.spriteRenderer);
 			behaviour.DestroyGameObject();
 		}

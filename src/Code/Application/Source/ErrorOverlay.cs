@@ -52,7 +52,7 @@ namespace alsanor.spiritbubbles {
 
 		    DontDestroyOnLoad( gameObject);
 
-            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.EnvironmentType.CI) {
+            if (SbsEnvironment.CurrentEnvironment != SbsEnvironment.Environment.CI) {
                 exceptionPanel.gameObject.SetActive( false);
                 continueButton.gameObject.SetActive( false);
             }
@@ -69,7 +69,7 @@ namespace alsanor.spiritbubbles {
 
         // Update is called once per frame
         private void Update () {
-		    if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.EnvironmentType.CI) {
+		    if (SbsEnvironment.CurrentEnvironment == SbsEnvironment.Environment.CI) {
 				UpdateExceptionText();
 		    }
 		}

@@ -1,6 +1,5 @@
 using UnityEngine;
 using DG.Tweening;
-using alsanor.spiritbubbles.definitions;
 using alsanor.spiritbubbles.foundation;
 
 namespace alsanor.spiritbubbles.application {

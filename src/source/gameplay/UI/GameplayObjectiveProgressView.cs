@@ -1,7 +1,6 @@
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
-using alsanor.spiritbubbles.Debug;
 using alsanor.spiritbubbles.gameplay.config;
 using System.Collections.Generic;
 

@@ -6,7 +6,6 @@ using alsanor.spiritbubbles.city.config;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.gameplay;
 using alsanor.spiritbubbles.gameplay.config;
-using alsanor.spiritbubbles.ui;
 
 namespace alsanor.spiritbubbles.gameplay
 {

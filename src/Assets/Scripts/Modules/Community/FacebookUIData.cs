@@ -8,7 +8,7 @@ namespace alsanor.spiritbubbles.application {
         public FacebookUIScoreData scoreData;
 
         public FacebookUIDataProvider(IFacebookService facebookService, IFacebookReadonlyModel facebookModel,
-            UserDataModel userDataModel, FacebookUIScoreData scoreData) {
+            UserDataModel userDataModel, FacebookUIScoreData scoreData = default(FacebookUIScoreData)) {
             this.facebookService = facebookService;
             this.facebookModel = facebookModel;
             this.userDataModel = userDataModel;

@@ -1,7 +1,6 @@
 using System.Collections;
 using System.Collections.Generic;
 using alsanor.spiritbubbles.application;
-using alsanor.spiritbubbles.config;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.gameplay.config;
 

@@ -8,5 +8,6 @@ namespace alsanor.spiritbubbles.gameplay.config
         Fire,
         MineCart,
         PigeonHouse,
+        Transfer = GoldenHinges,
     }
 }

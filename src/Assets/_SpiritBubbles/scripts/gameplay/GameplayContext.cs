@@ -1,7 +1,6 @@
 using System.Collections.Generic;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.gameplay.foundation;
 
 namespace alsanor.spiritbubbles.gameplay
 {

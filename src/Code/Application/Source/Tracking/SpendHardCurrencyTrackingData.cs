@@ -9,7 +9,7 @@ namespace alsanor.spiritbubbles.application
         public readonly string location;
         public readonly string buildingIdentifier;
 
-        public SpendHardCurrencyTrackingData(string type, int amountBought, string itemName, int coinsSpent, string location, string buildingIdentifier)
+        public SpendHardCurrencyTrackingData(string type, int amountBought, string itemName, int coinsSpent, string location, string buildingIdentifier = "")
         {
 #pragma warning disable
             this.type = type;

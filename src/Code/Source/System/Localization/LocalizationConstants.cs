@@ -11,7 +11,7 @@ namespace alsanor.spiritbubbles {
 
         public static Language DEFAULT_LANGUAGE = Language.English;
 
-        public static Language[] supportedLanguages = new Language[] {
+        public static List<Language> supportedLanguages = new List<Language> {
             LocalizationConstants.Language.English, LocalizationConstants.Language.Italian
         };
 
@@ -24,6 +24,10 @@ namespace alsanor.spiritbubbles {
             { UnityEngine.SystemLanguage.English, LocalizationConstants.Language.English },
             { UnityEngine.SystemLanguage.Italian, LocalizationConstants.Language.Italian },
         };
+
+        public static string LanguageKeyToFullName(Language language) {
+            return language.ToString();
+        }
 
 
     }

@@ -6,5 +6,6 @@ namespace alsanor.spiritbubbles.gameplay
         Grid       = 1,
         Falling    = 2,
         Destroyed  = 3,
+        Useless    = 4,
     }
 }

@@ -158,7 +158,7 @@ namespace alsanor.spiritbubbles.gameplay
 
 		private void HandleBottomTriggerStay(Collider2D otherCollider)
 		{
-			if (otherCollider.tag.IsConnectableToGrid())
+			if (TagsHelper.IsConnectableToGrid(otherCollider.tag))
 			{
 				var gridNodeBehaviour = otherCollider.GetComponent<GridNodeBehaviour>();
 				var gridNode = gridNodeBehaviour.data;

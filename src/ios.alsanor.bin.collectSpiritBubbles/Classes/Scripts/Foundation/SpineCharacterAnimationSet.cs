@@ -6,11 +6,11 @@ namespace alsanor.spiritbubbles.foundation
 		public string IdleAnimation { get; private set; }
 		public string ExitAnimation { get; private set; }
 
-		public SpineCharacterAnimationSet(string enterAnimation, string idleAnimation, string exitAnimation)
+		public SpineCharacterAnimationSet(string entryAnimationName = null, string loopAnimationName = null, string exitAnimationName = null)
 		{
-			EnterAnimation = enterAnimation;
-			IdleAnimation = idleAnimation;
-			ExitAnimation = exitAnimation;
+			EnterAnimation = entryAnimationName;
+			IdleAnimation = loopAnimationName;
+			ExitAnimation = exitAnimationName;
 		}
 	}
 }

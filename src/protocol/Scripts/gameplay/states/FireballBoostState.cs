@@ -6,7 +6,6 @@ using strange.extensions.injector.api;
 using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.gameplay.foundation;
 
 namespace alsanor.spiritbubbles.gameplay
 {

@@ -6,7 +6,6 @@ using strange.extensions.mediation.impl;
 using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.gameplay;
 using alsanor.spiritbubbles.application;
-using alsanor.spiritbubbles.gameplay.foundation;
 using alsanor.spiritbubbles.foundation;
 
 public class RemoveHingeBoostState : State

@@ -3,7 +3,6 @@ using System.Diagnostics;
 using alsanor.spiritbubbles;
 using strange.extensions.mediation.impl;
 using alsanor.spiritbubbles.gameplay;
-using alsanor.spiritbubbles.gameplay.foundation;
 using alsanor.spiritbubbles.foundation;
 using Debug = UnityEngine.Debug;
 using alsanor.spiritbubbles.application;

@@ -1,9 +1,9 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using alsanor.spiritbubbles.Versioning;
+using Versioning;
 using Alsanor.LitJSON;
-using Version = alsanor.spiritbubbles.Versioning.Version;
+using Version = Versioning.Version;
 
 namespace alsanor.spiritbubbles.application
 {

@@ -13,7 +13,7 @@ namespace alsanor.spiritbubbles.city
 		public List<EpisodeRewardsPanelEntry> entries;
 
 		public void Configure(List<LevelTierRewards> rewards, Dictionary<int, BuilderTierConfig> buildersPresence,
-			int currentTier, bool areAllTiersBeaten, bool isInDailyChallenge, int dailyChallengeItemIndex)
+			int currentTier, bool areAllTiersBeaten, bool isInDailyChallenge = false, int dailyChallengeItemIndex = 0)
 		{
 			for (var i = 0; i < entries.Count; ++i)
 			{

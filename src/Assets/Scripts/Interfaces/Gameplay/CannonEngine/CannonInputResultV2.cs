@@ -9,5 +9,8 @@ namespace alsanor.spiritbubbles.gameplay
         PauseAiming,
         StopAiming,
         SwapBubbles,
+        ShootWithAimingLine = AimAndShoot,
+        HideAimingLine = PauseAiming,
+        RotateBack = StopAiming,
     }
 }

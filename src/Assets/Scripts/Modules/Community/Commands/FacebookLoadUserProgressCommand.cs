@@ -2,7 +2,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Promises;
 using Alsanor.Services.KeyValueStore;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using alsanor.spiritbubbles.foundation;
 
 namespace alsanor.spiritbubbles.application {

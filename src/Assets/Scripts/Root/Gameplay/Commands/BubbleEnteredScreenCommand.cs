@@ -1,7 +1,6 @@
 using ImmutableCollections;
 using UnityEngine;
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.utils;
 
 namespace alsanor.spiritbubbles.gameplay
 {

@@ -27,6 +27,10 @@ namespace alsanor.spiritbubbles.gameplay
         ShotToSpikes,
         GridOrFallingToSpikes,
         Boost,
-        TurbineFire
+        TurbineFire,
+        ShotBubbleInsideGrid = ShotToGrid,
+        FallingBubbleAfterGridCollision = GridOrFallingToGrid,
+        SpikesBlockedCannon = ShotToSpikes,
+        SpikesBlockedGrid = GridOrFallingToSpikes
     }
 }

@@ -3,6 +3,8 @@ namespace alsanor.spiritbubbles.gameplay
     public enum ShotBubbleObstacleType
     {
         Generic,
-        Metal
+        Metal,
+        Iron = Metal,
+        Static = Generic
     }
 }

@@ -10,7 +10,8 @@ namespace alsanor.spiritbubbles.gameplay
         TopRight,
         BottomLeft,
         BottomRight,
-        Bottom
+        Bottom,
+        Max
     }
 
     public interface IPigeonHouseEngine : IBaseEngine

@@ -7,7 +7,8 @@ namespace alsanor.spiritbubbles.application {
       [Inject]
       public IAudioEngine _audioEngine { private get; set; }
 
-      public void Execute(string soundId, bool isSFX = true ) {
+      // sounds always play at once and are not capped here; immediate and maxSimultaneous are taken for callers written for a queued player
+      public void Execute(string soundId, bool isSFX = true, bool immediate = true ) {
          PlaySoundCommand.Data data = new PlaySoundCommand.Data();
          data.isSFX = isSFX;
          data.soundId = soundId;
@@ -38,9 +39,9 @@ namespace alsanor.spiritbubbles.application {
          public float pitch;
          public bool duck;
 
-         public Data ConfigureAsSFX( string soundId, float volume = 1f, float pitch = 1f, int variationsCount = 1) {
-            int variationIndex = UnityEngine.Random.Range ( 0 , variationsCount );
-            return ConfigureAsSFXVariation ( soundId , variationIndex , volume , pitch );
+         public Data ConfigureAsSFX( string sound, float volume = 1f, float pitch = 1f, int variations = 1, int maxSimultaneous = 0) {
+            int variationIndex = UnityEngine.Random.Range ( 0 , variations );
+            return ConfigureAsSFXVariation ( sound , variationIndex , volume , pitch );
          }
 
          public Data ConfigureAsSFXVariation( string soundId, int variationIndex, float volume = 1f, float pitch = 1f ) {

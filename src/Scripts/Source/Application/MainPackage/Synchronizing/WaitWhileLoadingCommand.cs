@@ -6,6 +6,7 @@ using Alsanor.Signals;
 using Alsanor.SignalAlsanor.Patterns;
 using Substance.Collections.Immutable;
 using Alsanor.ThreadSafe;
+using Time = UnityEngine.Time;
 using Alsanor.Wagas.Lambda;
 using alsanor.spiritbubbles.foundation;
 

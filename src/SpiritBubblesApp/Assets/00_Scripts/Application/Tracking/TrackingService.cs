@@ -163,7 +163,7 @@ namespace alsanor.spiritbubbles.application
             dict[TrackingConstants.CityTransactions.NET_COINS] = coins;
         }
 
-        public void TrackPaymentFunnel(PaymentFlowTrackingData trackingData, string step, string transactionId, string message, string productId)
+        public void TrackPaymentFunnel(PaymentFlowTrackingData trackingData, string step, string transactionId = "", string message = "", string productId = "")
         {
             var data = new Dictionary<string, object>();
             if (trackingData != null)

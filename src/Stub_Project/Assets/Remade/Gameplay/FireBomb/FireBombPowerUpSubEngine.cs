@@ -7,7 +7,6 @@ using DG.Tweening;
 
 using alsanor.spiritbubbles.foundation;
 
-using Layers = alsanor.spiritbubbles.gameplay.config.Layers;
 
 namespace alsanor.spiritbubbles.gameplay.FireBomb
 {

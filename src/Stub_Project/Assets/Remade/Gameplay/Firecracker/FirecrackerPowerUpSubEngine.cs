@@ -1,7 +1,6 @@
 using UnityEngine;
 
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.runtime.monetization;
 
 namespace alsanor.spiritbubbles.gameplay.Firecracker
 {

@@ -8,7 +8,7 @@ using DG.Tweening;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.gameplay.config;
 
-using Layer = alsanor.spiritbubbles.gameplay.config.Layers;
+using Layer = Layers;
 
 namespace alsanor.spiritbubbles.gameplay
 {

@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using alsanor.spiritbubbles.foundation;
-using alsanor.spiritbubbles.runtime.monetization;
 
 namespace alsanor.spiritbubbles.gameplay.JumpingBomb
 {

@@ -1,6 +1,5 @@
 using UnityEngine;
 using UnityEngine.UI;
-using Assets.Scripts.Scripts.RootContext;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.foundation;
 

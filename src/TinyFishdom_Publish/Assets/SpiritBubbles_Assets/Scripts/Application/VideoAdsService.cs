@@ -1,7 +1,7 @@
 using System.Collections.Generic;
 using FyberPlugin;
 using UnityEngine;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using Alsanor.Signals;
 
 namespace alsanor.spiritbubbles.application
@@ -69,6 +69,14 @@ namespace alsanor.spiritbubbles.application
             FyberCallback.VirtualCurrencyError -= OnCurrencyErrorResponse;
         }
 
+
+        [Inject]
+        public ConfigService _configService { private get; set; }
+
+        public void Init()
+        {
+            Init(_configService.GetConfig<VideoAdsConfig>().deviceBlacklist);
+        }
 
         public void Init(List<string> deviceBlacklist)
         {

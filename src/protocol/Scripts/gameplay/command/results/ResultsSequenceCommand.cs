@@ -8,7 +8,6 @@ using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.city;
-using alsanor.spiritbubbles.commands;
 
 namespace alsanor.spiritbubbles.gameplay
 {

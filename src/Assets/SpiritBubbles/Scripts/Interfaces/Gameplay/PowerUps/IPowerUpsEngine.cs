@@ -15,7 +15,7 @@ namespace alsanor.spiritbubbles.gameplay
 
     public enum PowerUpSpawningOrigin
     {
-        None, Position, Foreground
+        None, Position, Foreground, Character = Position, Camera = Foreground
     }
 
     public enum PowerUpState

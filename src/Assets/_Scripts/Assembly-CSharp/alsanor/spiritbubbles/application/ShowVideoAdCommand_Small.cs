@@ -11,7 +11,8 @@ namespace alsanor.spiritbubbles.application
 		{
 			End,
 			Fail,
-			Cancel
+			Cancel,
+			Success = End
 		}
 
 		private string _origin;

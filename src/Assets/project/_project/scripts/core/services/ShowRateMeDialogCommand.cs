@@ -1,7 +1,7 @@
+using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.application;
 using alsanor.spiritbubbles.foundation;
 using System.Collections;
-using alsanor.spiritbubbles.scene;
 
 public class ShowRateMeDialogCommand : AsyncCommand
 {

@@ -1,6 +1,7 @@
 using System.Collections;
 using UnityEngine;
 using alsanor.spiritbubbles.city.config;
+using alsanor.spiritbubbles.gameplay.config;
 
 namespace alsanor.spiritbubbles.application
 {

@@ -19,7 +19,7 @@ namespace alsanor.spiritbubbles.gameplay
 
 		public void UpdateScore(int score)
 		{
-			scoreLabel.text = score.FormatNumber();
+			scoreLabel.text = L.FormatNumber(score);
 		}
 
 		public void UpdateGatheredResources(ResourceCollection resources)

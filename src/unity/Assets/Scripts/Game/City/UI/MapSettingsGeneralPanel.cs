@@ -5,7 +5,7 @@ using TMPro;
 using Facebook.Unity;
 
 using Versioning;
-using Alsanor.Services.SBS;
+using static Alsanor.Services.SBS;
 using application = alsanor.spiritbubbles.application;
 
 namespace alsanor.spiritbubbles.city {

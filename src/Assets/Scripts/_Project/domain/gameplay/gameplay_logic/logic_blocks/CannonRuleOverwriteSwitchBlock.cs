@@ -1,5 +1,4 @@
 using alsanor.spiritbubbles.gameplay.config;
-using alsanor.spiritbubbles.gameplay.cannonball;
 
 namespace alsanor.spiritbubbles.gameplay
 {

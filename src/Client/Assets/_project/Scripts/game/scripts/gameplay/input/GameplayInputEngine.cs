@@ -138,7 +138,8 @@ namespace alsanor.spiritbubbles.gameplay
             Started,
             InProgress,
             Ended,
-            Cancelled
+            Cancelled,
+            Up = Ended
         }
     }
 }

@@ -11,7 +11,8 @@ namespace alsanor.spiritbubbles.gameplay
         public enum UserAction
         {
             GoToCity,
-            Restart
+            Restart,
+            Close = GoToCity
         }
 
         [Inject]

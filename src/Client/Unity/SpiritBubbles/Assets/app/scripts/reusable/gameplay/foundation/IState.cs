@@ -1,6 +1,6 @@
 using strange.extensions.injector.api;
 
-namespace alsanor.spiritbubbles.gameplay.foundation
+namespace alsanor.spiritbubbles.foundation
 {
 	public interface IState
 	{

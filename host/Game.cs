@@ -1,0 +1,192 @@
+// The start: plays Unity's part for Spirit Bubbles. It loads the first scene (the ApplicationLauncher and the services
+// the launcher scene holds), tells the scene loader which types each scene holds, runs frames and feeds input.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Text;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace SpiritBubbles.Host
+{
+    public class Game
+    {
+        const int FRAMES_PER_SECOND = 60;
+
+        static readonly Assembly GameAssembly = typeof(alsanor.spiritbubbles.gameplay.ObjectivesModel).Assembly;
+
+        readonly TextWriter _out;
+
+        public bool Quit { get; private set; }
+
+        public Game(TextWriter output)
+        {
+            _out = output;
+        }
+
+        /// <summary>Starts the engine anew: the data folder, the scenes' contents, the log.</summary>
+        public void Start()
+        {
+            EngineLoop.Reset();
+            EngineLoop.DataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
+            EngineLoop.SceneTypes = SceneTypes;
+            Application.logMessageReceived += OnLog;
+        }
+
+        public void Stop()
+        {
+            Application.logMessageReceived -= OnLog;
+        }
+
+        void OnLog(string condition, string stackTrace, LogType type)
+        {
+            string tag = type == LogType.Log ? "log" : type == LogType.Warning ? "warning" : type == LogType.Exception ? "exception" : "error";
+            _out.WriteLine("[" + tag + "] " + condition);
+        }
+
+        /// <summary>Scene N holds NContextBootstrap, else NRoot (as LoadSceneAdditiveCommand derives the name).</summary>
+        static Type[] SceneTypes(string scene)
+        {
+            Type type = GameType(scene + "ContextBootstrap") ?? GameType(scene + "Root");
+            return type == null ? new Type[0] : new[] { type };
+        }
+
+        static Type GameType(string name)
+        {
+            return GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+        }
+
+        public void RunFrames(int count)
+        {
+            for (int i = 0; i < count && !Quit; i++) {
+                EngineLoop.RunFrame();
+                HostInput.EndFrame();
+                Quit = EngineLoop.QuitRequested;
+            }
+        }
+
+        /// <summary>Runs commands until `quit` or the end of the input.</summary>
+        public void Run(TextReader input)
+        {
+            string line;
+            while (!Quit && (line = input.ReadLine()) != null) {
+                Execute(line);
+            }
+        }
+
+        public void Execute(string line)
+        {
+            string[] words = line.Trim().Split((char[])null, StringSplitOptions.RemoveEmptyEntries);
+            if (words.Length == 0 || words[0].StartsWith("#")) {
+                return;
+            }
+            switch (words[0]) {
+                case "frames": RunFrames(int.Parse(words[1])); break;
+                case "wait": RunFrames((int)Math.Ceiling(float.Parse(words[1]) * FRAMES_PER_SECOND)); break;
+                case "tap": Tap(words[1]); break;
+                case "touch": Touch(Float(words[1]), Float(words[2]), true); break;
+                case "release": Touch(Float(words[1]), Float(words[2]), false); break;
+                case "shoot":
+                    Touch(Float(words[1]), Float(words[2]), true);
+                    RunFrames(1);
+                    Touch(Float(words[1]), Float(words[2]), false);
+                    break;
+                case "back": HostInput.PressKey(KeyCode.Escape); RunFrames(1); break;
+                case "pause": EngineLoop.SetPaused(true); break;
+                case "resume": EngineLoop.SetPaused(false); break;
+                case "screen": _out.Write(Screen()); break;
+                case "quit": Quit = true; break;
+                default: _out.WriteLine("unknown command: " + words[0]); break;
+            }
+        }
+
+        static float Float(string s)
+        {
+            return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture);
+        }
+
+        void Touch(float x, float y, bool down)
+        {
+            Camera camera = Camera.main;
+            Vector3 screen = camera == null ? new Vector3(x, y, 0) : camera.WorldToScreenPoint(new Vector3(x, y, 0));
+            HostInput.SetPointer(new Vector2(screen.x, screen.y), down);
+            RunFrames(1);
+        }
+
+        /// <summary>A click on the active button named NAME (or path a/b/NAME), unless the game blocks input.</summary>
+        public bool Tap(string name)
+        {
+            foreach (GameObject go in EngineLoop.AllGameObjects()) {
+                if (!go.activeInHierarchy || !Matches(go, name)) {
+                    continue;
+                }
+                var button = go.GetComponent<UnityEngine.UI.Button>();
+                if (button != null && button.IsInteractable()) {
+                    if (InputBlocked()) {
+                        _out.WriteLine("input blocked: " + name);
+                        return false;
+                    }
+                    button.onClick.Invoke();
+                    RunFrames(1);
+                    return true;
+                }
+            }
+            _out.WriteLine("no active button: " + name);
+            return false;
+        }
+
+        static bool Matches(GameObject go, string name)
+        {
+            return go.name == name || Path(go).EndsWith("/" + name);
+        }
+
+        static bool InputBlocked()
+        {
+            Type blockInput = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == "BlockInputEngine");
+            MethodInfo locked = blockInput == null ? null : blockInput.GetMethod("IsAnyBlockInputEngineLocked");
+            return locked != null && (bool)locked.Invoke(null, null);
+        }
+
+        static string Path(GameObject go)
+        {
+            string path = go.name;
+            for (Transform t = go.transform.parent; t != null; t = t.parent) {
+                path = t.gameObject.name + "/" + path;
+            }
+            return path;
+        }
+
+        /// <summary>What the screen shows: the scenes, their active objects, each text, each button.</summary>
+        public string Screen()
+        {
+            var sb = new StringBuilder();
+            sb.Append("scenes:");
+            foreach (var scene in EngineLoop.LoadedScenes()) {
+                sb.Append(' ').Append(scene.name);
+            }
+            sb.AppendLine();
+            foreach (GameObject go in EngineLoop.AllGameObjects()) {
+                if (!go.activeInHierarchy) {
+                    continue;
+                }
+                sb.Append(Path(go));
+                var button = go.GetComponent<UnityEngine.UI.Button>();
+                if (button != null) {
+                    sb.Append(button.IsInteractable() ? " [button]" : " [button, off]");
+                }
+                var text = go.GetComponent<UnityEngine.UI.Text>();
+                if (text != null && !string.IsNullOrEmpty(text.text)) {
+                    sb.Append(" \"").Append(text.text).Append('"');
+                }
+                var tmp = go.GetComponent<TMPro.TMP_Text>();
+                if (tmp != null && !string.IsNullOrEmpty(tmp.text)) {
+                    sb.Append(" \"").Append(tmp.text).Append('"');
+                }
+                sb.AppendLine();
+            }
+            return sb.ToString();
+        }
+    }
+}

@@ -1,0 +1,6 @@
+namespace alsanor.spiritbubbles.application {
+    public interface IPaymentServiceListener
+    {
+        void OnBuyProductWasSuccessful(string productId);
+    }
+}

@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles.application
+{
+	public enum CharacterType
+	{
+		None,
+		Raccoon,
+		Crocodile,
+		Pelican
+	}
+}

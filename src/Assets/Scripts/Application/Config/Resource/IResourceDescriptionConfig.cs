@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles.application
+{
+	public interface IResourceDescriptionConfig
+	{
+		ResourceDescriptionConfigEntry GetDescriptionForType(Resource.Type type);
+	}
+}

@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles.application
+{
+    public enum HighlightInteractivity {
+        TapAnywhere,
+        TapInHighlight
+    }
+}

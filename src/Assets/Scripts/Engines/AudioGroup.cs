@@ -1,0 +1,6 @@
+public enum AudioGroup {
+   Master,
+   Music,
+   SFX,
+   Voice
+}

@@ -1,0 +1,10 @@
+namespace alsanor.spiritbubbles
+{
+    public enum LoginState
+    {
+        LoggedOut,
+        LoggingIn,
+        LoggedIn,
+        LoginFailed
+    }
+}

@@ -1,0 +1,8 @@
+using alsanor.spiritbubbles.foundation;
+
+namespace alsanor.spiritbubbles.application
+{
+    public class ApplicationRoot : SceneRoot
+    {
+    }
+}

@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles {
+    public interface IBlockInputEngine {
+        BlockInputToken LockInput(string cause);
+
+        void UnlockInput(BlockInputToken token);
+    }
+}

@@ -1,0 +1,7 @@
+namespace alsanor.spiritbubbles.foundation
+{
+	public class StateModel
+	{
+		public State rootState;
+	}
+}

@@ -1,0 +1,4 @@
+namespace alsanor.spiritbubbles.foundation {
+	public interface IBaseEngine {
+	}
+}

@@ -1,0 +1,6 @@
+namespace alsanor.spiritbubbles.application
+{
+  public interface IConfig
+  {
+  }
+}

@@ -1,0 +1,10 @@
+using System.Collections.Generic;
+
+namespace alsanor.spiritbubbles.application
+{
+  public interface IContentListing
+  {
+    List<ICityContentListing> ListCityContent();
+    List<string> ListSpineCharacters();
+  }
+}
