@@ -77,7 +77,7 @@ namespace alsanor.spiritbubbles.city
 			for(int tier = 1; tier <= levelNode.tiers.Count; tier++)
 			{
 				BuilderTierConfig builder = levelNode.tiers[tier - 1].builder;
-				if(builder != null && builder.type != Builder.Type.NONE)
+				if(builder != null && builder.type != BuildingType.None)
 				{
 					buildersPresence[tier] = builder;
 				}

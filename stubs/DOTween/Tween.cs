@@ -101,10 +101,12 @@ namespace DG.Tweening
             (this as Sequence)?.KillChildren();
         }
 
-        public void Complete()
+        /// <summary>Jumps to the end; a sequence's own callbacks passed on the way fire only withCallbacks (OnComplete always).</summary>
+        public void Complete(bool withCallbacks = false)
         {
             if (!active || loops < 0 || complete) return;
-            Goto(Full);
+            Sequence.mute = !withCallbacks;
+            try { Goto(Full); } finally { Sequence.mute = false; }
         }
 
         public void Restart()
@@ -168,6 +170,7 @@ namespace DG.Tweening
         sealed class Item { public float at; public Tween t; public TweenCallback cb; public bool fired; }
         readonly List<Item> items = new List<Item>();
         float lastAt, last;
+        internal static bool mute;
 
         internal Sequence() { ease = Ease.Linear; }
 
@@ -202,7 +205,7 @@ namespace DG.Tweening
             foreach (var i in items.ToArray())
             {
                 if (!active) return;
-                if (i.cb != null) { if (!back && !i.fired && time >= i.at) { i.fired = true; Call(i.cb); } }
+                if (i.cb != null) { if (!back && !i.fired && time >= i.at) { i.fired = true; if (!mute) Call(i.cb); } }
                 else if (back ? i.t.started && i.t.position > time - i.at : time >= i.at && !i.t.complete) i.t.Goto(time - i.at);
             }
         }

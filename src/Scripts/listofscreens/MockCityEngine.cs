@@ -76,6 +76,10 @@ namespace alsanor.spiritbubbles.listofscreens
             
         }
 
+        public void RegisterRoadObstructionState(bool needsConstruction, NodePath nodePath)
+        {
+        }
+
         public void MarkDailyChallengeLevelNodes(List<NodePath> nodePaths, Sprite icon)
         {
 

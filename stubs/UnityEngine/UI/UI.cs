@@ -78,6 +78,10 @@ namespace UnityEngine.UI
             }
             return true;
         }
+
+        /// <summary>Held down by a finger (UnityEngine.StandIn.HostUI.Press).</summary>
+        internal bool pressed;
+        protected bool IsPressed() => isActiveAndEnabled && pressed;
     }
 
     public class Button : Selectable
@@ -150,5 +154,14 @@ namespace UnityEngine.UI
     public class VertexHelper
     {
         public void Clear() { }
+    }
+}
+
+namespace UnityEngine.StandIn
+{
+    /// <summary>Not part of Unity: the host's finger on a UI element, for the frame of a tap.</summary>
+    public static class HostUI
+    {
+        public static void Press(UnityEngine.UI.Selectable selectable, bool down) { selectable.pressed = down; }
     }
 }

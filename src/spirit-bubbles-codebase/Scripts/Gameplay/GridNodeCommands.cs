@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using UnityEngine;
 using Alsanor.Coroutines;
+using alsanor.spiritbubbles.gameplay.config;
 
 namespace alsanor.spiritbubbles.gameplay
 {

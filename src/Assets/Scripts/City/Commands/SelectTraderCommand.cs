@@ -1,5 +1,6 @@
 using System.Collections;
 using alsanor.spiritbubbles.application;
+using alsanor.spiritbubbles.foundation;
 
 namespace alsanor.spiritbubbles.city
 {

@@ -1,6 +1,7 @@
 namespace alsanor.spiritbubbles.gameplay
 {
 	using gameplay.config;
+	using foundation;
 
 	public class BuildPigeonHouseCommand : BaseCommand
 	{

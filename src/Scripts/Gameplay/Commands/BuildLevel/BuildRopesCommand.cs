@@ -3,6 +3,7 @@ using System.Collections.Generic;
 namespace alsanor.spiritbubbles.gameplay
 {
 	using gameplay.config;
+	using foundation;
 
 	public class BuildRopesCommand : BaseCommand
 	{

@@ -1,3 +1,4 @@
+using alsanor.spiritbubbles;
 using DG.Tweening;
 using UnityEngine;
 using UnityEngine.UI;

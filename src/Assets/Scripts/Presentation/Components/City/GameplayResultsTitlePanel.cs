@@ -1,3 +1,4 @@
+using alsanor.spiritbubbles;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;

@@ -30,5 +30,6 @@ namespace alsanor.spiritbubbles.city
 
         void PrepNodeForReveal(NodePath nodePath);
         Coroutine PlayRevealNodeAnimation(NodePath nodePath);
+        void RegisterRoadObstructionState(bool needsConstruction, NodePath nodePath);
     }
 }

@@ -14,6 +14,7 @@ namespace alsanor.spiritbubbles.city
 		TutorialsProgress _tutorialsProgress;
 		BalancingGeneralConfig _balancingGeneralConfig;
 		UserInventory _userInventory;
+		HashSet<NodePath> _hiddenNodes = new HashSet<NodePath>();
 		public CityConfig cityConfig { get; private set; }
 
 
@@ -171,7 +172,7 @@ namespace alsanor.spiritbubbles.city
 
 		public List<NodePath> GetDailyChallengeLevels()
 		{
-			if(_userInventory.dailyChallengeModel.city == GetBranchRootConfig(BranchKeys.MAIN).root.city && _userInventory.dailyChallengeModel.IsActive())
+			if(_userInventory.dailyChallengeModel.city == GetBranchRootConfig(BranchConstants.MAIN_BRANCH).root.city && _userInventory.dailyChallengeModel.IsActive())
 				return _userInventory.dailyChallengeModel.remainingNodes;
 			return new List<NodePath>();
 		}
@@ -194,6 +195,38 @@ namespace alsanor.spiritbubbles.city
 			return pathToMax;
 		}
 
+		public List<NodePath> GetChildren(NodePath nodePath)
+		{
+			var children = new List<NodePath>();
+			foreach (LevelNodeConfig levelNodeConfig in cityConfig.levelNodes)
+			{
+				NodePath path = levelNodeConfig.path;
+				bool isMainRoot = path.IsOnTheMainBranch() && path.level == 1;
+				if (!isMainRoot && cityConfig.GetParentToNode(path) == nodePath)
+				{
+					children.Add(path);
+				}
+			}
+			return children;
+		}
+
+		public void SetHiddenState(NodePath nodePath, bool isHidden)
+		{
+			if (isHidden)
+			{
+				_hiddenNodes.Add(nodePath);
+			}
+			else
+			{
+				_hiddenNodes.Remove(nodePath);
+			}
+		}
+
+		public bool IsHidden(NodePath nodePath)
+		{
+			return _hiddenNodes.Contains(nodePath);
+		}
+
 		public BuildingProgress GetBuildingProgress(NodePath nodePath)
 		{
 			return _cityProgress.GetBuildingProgress(nodePath);
@@ -212,7 +245,7 @@ namespace alsanor.spiritbubbles.city
 
 		public bool IsBuildingEndOfCity(NodePath nodePath)
 		{
-			if(nodePath.branch != BranchKeys.MAIN)
+			if(nodePath.branch != BranchConstants.MAIN_BRANCH)
 			{
 				return false;
 			}
@@ -359,7 +392,7 @@ namespace alsanor.spiritbubbles.city
 			LevelNodeConfig levelConfig = cityConfig.GetLevelNodeConfig(tierPath.nodePath);
 
 			BuilderTierConfig builder = levelConfig.tiers[tierPath.tier - 1].builder;
-			if (builder != null && builder.type != GeographyFactory.Type.NONE &&
+			if (builder != null && builder.type != BuildingType.None &&
 				tierPath.tier > tiersBeaten)
 			{
 				return builder;

@@ -177,5 +177,13 @@ namespace alsanor.spiritbubbles.city
         {
             return cityMap.PlayRevealNodeAnimation(nodePath);
         }
+
+        /// <summary>
+        /// The map derives the road obstructions from the blockers' built state (<see cref="CityMapBehaviour"/>),
+        /// so there is no state to register here.
+        /// </summary>
+        public void RegisterRoadObstructionState(bool needsConstruction, NodePath nodePath)
+        {
+        }
     }
 }

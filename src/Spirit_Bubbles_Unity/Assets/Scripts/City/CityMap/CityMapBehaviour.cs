@@ -134,7 +134,7 @@ namespace alsanor.spiritbubbles.city
                 LevelNodeButton button = pair.Value;
 
                 LevelNodeButton.Data data = new LevelNodeButton.Data();
-                data.isVisible = IsBeforeVisibilityBlocker(cityModel, nodePath);
+                data.isVisible = IsBeforeVisibilityBlocker(cityModel, nodePath) && !cityModel.IsHidden(nodePath);
 
                 if (data.isVisible)
                 {
@@ -249,7 +249,7 @@ namespace alsanor.spiritbubbles.city
                 BaseBuildingNodeButton nodeButton = pair.Value;
 
                 BaseBuildingNodeButton.UpdateData buildingData = new BaseBuildingNodeButton.UpdateData();
-                buildingData.isVisible = IsBeforeVisibilityBlocker(cityModel, nodePath);
+                buildingData.isVisible = IsBeforeVisibilityBlocker(cityModel, nodePath) && !cityModel.IsHidden(nodePath);
                 buildingData.isUnlocked = cityModel.IsBuildingUnlocked(nodePath);
                 buildingData.isBuilt = cityModel.IsBuildingBuilt(nodePath);
 
@@ -346,7 +346,22 @@ namespace alsanor.spiritbubbles.city
         /// </summary>
         private void CacheMainBranchVisibilityBlocker(CityModel cityModel)
         {
+            NodePath removedBlocker = _mainBranchVisibilityBlocker;
             _mainBranchVisibilityBlocker = FindFirstUnbuiltBlocker(cityModel, 1);
+
+            // The nodes past a blocker built just now stay hidden until RevealLevelNodesInHoodCommand reveals them one by one.
+            if (removedBlocker.IsValid() && removedBlocker != _mainBranchVisibilityBlocker)
+            {
+                foreach (NodePath nodePath in _levelNodeButtons.Keys)
+                {
+                    NodePath mainPath = nodePath.branch != 1 ? cityModel.cityConfig.GetRootPathOfBranch(nodePath.branch) : nodePath;
+                    if (mainPath.level > removedBlocker.level && IsBeforeVisibilityBlocker(cityModel, nodePath))
+                    {
+                        cityModel.SetHiddenState(nodePath, true);
+                        PrepNodeForReveal(nodePath);
+                    }
+                }
+            }
         }
 
         /// <summary>

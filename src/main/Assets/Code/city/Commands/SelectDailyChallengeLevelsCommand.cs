@@ -49,7 +49,7 @@ namespace alsanor.spiritbubbles.city
 					BuilderTierConfig builderTier = _cityModel.GetUncollectedBuilder(nodePath);
 
 					// Level has builder, but it was not collected
-					if (builderTier != null && builderTier.type != BuilderType.GOLD)
+					if (builderTier != null && builderTier.type != BuildingType.None)
 					{
 						uncompletedWithChosenBeaver.Add(nodePath);
 					}

@@ -1,3 +1,4 @@
+using alsanor.spiritbubbles.city;
 using System;
 using System.Collections.Generic;
 using alsanor.spiritbubbles.application;

@@ -1,3 +1,4 @@
+using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.foundation;
 using UnityEngine.UI;
 
