@@ -14,6 +14,12 @@ namespace SpiritBubbles.Host
     public class Game
     {
         const int FRAMES_PER_SECOND = 60;
+        const string LAUNCHER_SCENE = "Launcher";
+
+        /// <summary>The first scene: the launcher, the services the Application scene finds with FindObjectOfType, the back button.</summary>
+        static readonly string[] LauncherTypes = {
+            "ApplicationLauncher", "PaymentService", "SocialIdentityService", "VideoAdsService", "BackButtonHandler"
+        };
 
         static readonly Assembly GameAssembly = typeof(alsanor.spiritbubbles.gameplay.ObjectivesModel).Assembly;
 
@@ -32,7 +38,10 @@ namespace SpiritBubbles.Host
             EngineLoop.Reset();
             EngineLoop.DataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
             EngineLoop.SceneTypes = SceneTypes;
+            DG.Tweening.DOTween.KillAll();
+            strange.extensions.context.impl.Context.firstContext = null;
             Application.logMessageReceived += OnLog;
+            UnityEngine.SceneManagement.SceneManager.LoadScene(LAUNCHER_SCENE);
         }
 
         public void Stop()
@@ -46,10 +55,13 @@ namespace SpiritBubbles.Host
             _out.WriteLine("[" + tag + "] " + condition);
         }
 
-        /// <summary>Scene N holds NContextBootstrap, else NRoot (as LoadSceneAdditiveCommand derives the name).</summary>
+        /// <summary>Scene N holds NContextBootstrap, else NRoot (as LoadSceneAdditiveCommand derives the name), else N.</summary>
         static Type[] SceneTypes(string scene)
         {
-            Type type = GameType(scene + "ContextBootstrap") ?? GameType(scene + "Root");
+            if (scene == LAUNCHER_SCENE) {
+                return LauncherTypes.Select(GameType).Where(t => t != null).ToArray();
+            }
+            Type type = GameType(scene + "ContextBootstrap") ?? GameType(scene + "Root") ?? GameType(scene);
             return type == null ? new Type[0] : new[] { type };
         }
 

@@ -42,6 +42,9 @@ namespace UnityEngine.StandIn
             _pendingDestroy.Clear(); Coroutines.Clear(); OpenedUrls.Clear(); QuitRequested = false;
             ResetScenes();
             Time.Reset();
+            AssetFiles.Reset();
+            HostPrefs.Reload();
+            Random.InitState(0);
         }
 
         public static void RunFrame()

@@ -115,7 +115,7 @@ namespace alsanor.spiritbubbles.gameplay
 			_gameplayNoAllocCommands.AddPauseStateCommand.Execute(PauseReason.GameLogic);
 
 			var flowTrackingData = new PaymentFlowTrackingData(
-				"extra_shots", _levelModel.gameplayParameters.tierPath.ToString(), PromotionType.none, false);
+				"extra_shots", _levelModel.gameplayParameters.tierPath.ToString(), 0, false);
 
 			const bool canShowDirectBonus = false;
 

@@ -4,9 +4,11 @@ using UnityEngine;
 
 namespace alsanor.spiritbubbles.foundation
 {
-    public abstract class AnimatedModalSceneRoot<TUserAction> : ModalSceneRoot<TUserAction>
+    public abstract class AnimatedModalSceneRoot<TUserAction> : ModalSceneRoot<TUserAction>, IAnimationStatusReporter
     {
         public CanvasGroup canvasGroup;
+
+        public bool DidAppear { get; private set; }
 
         protected sealed override IEnumerator OpenRoutine()
         {
@@ -19,6 +21,8 @@ namespace alsanor.spiritbubbles.foundation
 
             yield return CreateOpenSequence()
                 .WaitForCompletion();
+
+            DidAppear = true;
         }
 
         protected sealed override IEnumerator SuspendRoutine()
