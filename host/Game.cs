@@ -38,6 +38,7 @@ namespace SpiritBubbles.Host
             EngineLoop.Reset();
             EngineLoop.DataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
             EngineLoop.SceneTypes = SceneTypes;
+            EngineLoop.SceneLoaded = SceneValues.Set;
             DG.Tweening.DOTween.KillAll();
             strange.extensions.context.impl.Context.firstContext = null;
             Application.logMessageReceived += OnLog;
@@ -53,6 +54,9 @@ namespace SpiritBubbles.Host
         {
             string tag = type == LogType.Log ? "log" : type == LogType.Warning ? "warning" : type == LogType.Exception ? "exception" : "error";
             _out.WriteLine("[" + tag + "] " + condition);
+            if (type == LogType.Exception && !string.IsNullOrEmpty(stackTrace)) {
+                _out.WriteLine("    " + stackTrace.Trim().Replace("\n", "\n    "));
+            }
         }
 
         /// <summary>Scene N holds NContextBootstrap, else NRoot (as LoadSceneAdditiveCommand derives the name), else N.</summary>
@@ -61,11 +65,14 @@ namespace SpiritBubbles.Host
             if (scene == LAUNCHER_SCENE) {
                 return LauncherTypes.Select(GameType).Where(t => t != null).ToArray();
             }
+            if (File.Exists(System.IO.Path.Combine(EngineLoop.DataPath, "Scenes", scene + ".json"))) {
+                return new Type[0];
+            }
             Type type = GameType(scene + "ContextBootstrap") ?? GameType(scene + "Root") ?? GameType(scene);
-            return type == null ? new Type[0] : new[] { type };
+            return type == null ? null : new[] { type };
         }
 
-        static Type GameType(string name)
+        internal static Type GameType(string name)
         {
             return GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
         }
@@ -97,7 +104,7 @@ namespace SpiritBubbles.Host
             switch (words[0]) {
                 case "frames": RunFrames(int.Parse(words[1])); break;
                 case "wait": RunFrames((int)Math.Ceiling(float.Parse(words[1]) * FRAMES_PER_SECOND)); break;
-                case "tap": Tap(words[1]); break;
+                case "tap": Tap(line.Trim().Substring(4).Trim()); break;
                 case "touch": Touch(Float(words[1]), Float(words[2]), true); break;
                 case "release": Touch(Float(words[1]), Float(words[2]), false); break;
                 case "shoot":
@@ -135,13 +142,22 @@ namespace SpiritBubbles.Host
                     continue;
                 }
                 var button = go.GetComponent<UnityEngine.UI.Button>();
-                if (button != null && button.IsInteractable()) {
-                    if (InputBlocked()) {
+                var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
+                if ((button != null && button.IsInteractable()) || (worldButton != null && worldButton.isActiveAndEnabled && worldButton.interactable)) {
+                    if (alsanor.spiritbubbles.BlockInputEngine.IsAnyBlockInputEngineLocked()) {
                         _out.WriteLine("input blocked: " + name);
                         return false;
                     }
-                    button.onClick.Invoke();
+                    if (button != null) {
+                        HostUI.Press(button, true);
+                        button.onClick.Invoke();
+                    } else {
+                        worldButton.onClick.Invoke();
+                    }
                     RunFrames(1);
+                    if (button != null) {
+                        HostUI.Press(button, false);
+                    }
                     return true;
                 }
             }
@@ -152,13 +168,6 @@ namespace SpiritBubbles.Host
         static bool Matches(GameObject go, string name)
         {
             return go.name == name || Path(go).EndsWith("/" + name);
-        }
-
-        static bool InputBlocked()
-        {
-            Type blockInput = GameAssembly.GetTypes().FirstOrDefault(t => t.Name == "BlockInputEngine");
-            MethodInfo locked = blockInput == null ? null : blockInput.GetMethod("IsAnyBlockInputEngineLocked");
-            return locked != null && (bool)locked.Invoke(null, null);
         }
 
         static string Path(GameObject go)
@@ -187,6 +196,10 @@ namespace SpiritBubbles.Host
                 var button = go.GetComponent<UnityEngine.UI.Button>();
                 if (button != null) {
                     sb.Append(button.IsInteractable() ? " [button]" : " [button, off]");
+                }
+                var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
+                if (worldButton != null) {
+                    sb.Append(worldButton.interactable ? " [button]" : " [button, off]");
                 }
                 var text = go.GetComponent<UnityEngine.UI.Text>();
                 if (text != null && !string.IsNullOrEmpty(text.text)) {

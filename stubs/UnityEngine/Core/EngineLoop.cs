@@ -15,7 +15,7 @@ namespace UnityEngine.StandIn
         /// <summary>Scene name -> the MonoBehaviour types that scene holds (the host answers).</summary>
         public static Func<string, Type[]> SceneTypes { get; set; }
 
-        /// <summary>Called after a scene's objects are created (and awake), before their Start.</summary>
+        /// <summary>Called after a scene's objects are created, before their Awake: the host sets what a scene file would hold.</summary>
         public static Action<Scene> SceneLoaded { get; set; }
 
         /// <summary>Finds the ScriptableObject asset of a type (field name as a hint) in data/, or null.</summary>

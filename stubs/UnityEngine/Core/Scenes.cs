@@ -85,7 +85,7 @@ namespace UnityEngine.StandIn
 {
     public static partial class EngineLoop
     {
-        const int MaxDepth = 3;
+        const int MaxDepth = 5;
         internal static readonly List<SceneData> Scenes = new List<SceneData>();
         internal static SceneData _active, _ddol;
         static int _handles;
@@ -145,8 +145,8 @@ namespace UnityEngine.StandIn
             foreach (var r in roots) FillTree(r, 0);
             sd.loaded = true;
             foreach (var r in roots) Materialize(r, sd, false);
-            foreach (var r in roots) ActivateTree(r);
             Guard(() => SceneLoaded?.Invoke(new Scene(sd)));
+            foreach (var r in roots) ActivateTree(r);
         }
 
         /// <summary>Builds a GameObject hierarchy (a prefab asset: not in any scene, not awake) from JSON (format above).</summary>
@@ -201,6 +201,17 @@ namespace UnityEngine.StandIn
 
         static bool Plain(Type t) => t.IsClass && t.Attributes.HasFlag(TypeAttributes.Serializable) && !typeof(Object).IsAssignableFrom(t) && t.Namespace?.StartsWith("System") != true && !typeof(Delegate).IsAssignableFrom(t);
 
+        static readonly HashSet<Type> _prefabsFilling = new HashSet<Type>();
+
+        /// <summary>For the host, as a scene loads: a blank placeholder component (filled like a serialized field's)
+        /// on a new child of parent, part of the parent's scene.</summary>
+        public static T Placeholder<T>(string name, GameObject parent) where T : Component
+        {
+            var c = (T)Placeholder(typeof(T), name, parent, 0);
+            if (!parent._asset) Materialize(c.gameObject, parent._scene, false);
+            return c;
+        }
+
         static Object Placeholder(Type ft, string name, GameObject host, int depth)
         {
             if (depth >= MaxDepth) return null;
@@ -208,10 +219,14 @@ namespace UnityEngine.StandIn
             {
                 var ct = ft == typeof(GameObject) ? null : Concrete(ft);
                 if (ct == null && ft != typeof(GameObject)) return null;
+                // A prefab is an asset of its own: it is filled from depth 0, once per type on the way down.
+                bool prefab = name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) >= 0;
+                if (prefab && !_prefabsFilling.Add(ft)) return null;
                 var g = new GameObject(name, true);
-                if (host is not null && name.IndexOf("prefab", StringComparison.OrdinalIgnoreCase) < 0) g.transform.SetParent(host.transform, false);
+                if (host is not null && !prefab) g.transform.SetParent(host.transform, false);
                 var c = ct == null ? null : g.AddComponent(ct);
-                FillTree(g, depth + 1);
+                FillTree(g, prefab ? 0 : depth + 1);
+                if (prefab) _prefabsFilling.Remove(ft);
                 return (Object)c ?? g;
             }
             if (typeof(ScriptableObject).IsAssignableFrom(ft))
