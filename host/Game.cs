@@ -35,6 +35,7 @@ namespace SpiritBubbles.Host
         /// <summary>Starts the engine anew: the data folder, the scenes' contents, the log.</summary>
         public void Start()
         {
+            ResetStatics();
             EngineLoop.Reset();
             EngineLoop.DataPath = System.IO.Path.Combine(AppContext.BaseDirectory, "data");
             EngineLoop.SceneTypes = SceneTypes;
@@ -43,6 +44,22 @@ namespace SpiritBubbles.Host
             strange.extensions.context.impl.Context.firstContext = null;
             Application.logMessageReceived += OnLog;
             UnityEngine.SceneManagement.SceneManager.LoadScene(LAUNCHER_SCENE);
+        }
+
+        static Dictionary<FieldInfo, object> _initialStatics;
+
+        /// <summary>The game's static state as a new process has it (a run in the same process starts anew).</summary>
+        static void ResetStatics()
+        {
+            if (_initialStatics == null) {
+                const BindingFlags STATICS = BindingFlags.Static | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly;
+                _initialStatics = GameAssembly.GetTypes().Where(t => !t.ContainsGenericParameters)
+                    .SelectMany(t => t.GetFields(STATICS)).Where(f => !f.IsLiteral && !f.IsInitOnly)
+                    .ToDictionary(f => f, f => f.GetValue(null));
+            }
+            foreach (var field in _initialStatics) {
+                field.Key.SetValue(null, field.Value);
+            }
         }
 
         public void Stop()

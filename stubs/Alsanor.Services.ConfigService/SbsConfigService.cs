@@ -1,5 +1,6 @@
-// Stand-in for Alsanor's SBS remote config service (Alsanor.Services.ConfigService): serves the configs bundled in data/
-// (<data>/Configs/<section>.json; an absent file is an absent section); a fetch answers at once that nothing changed.
+// Stand-in for Alsanor's SBS remote config service (Alsanor.Services.ConfigService): serves the configs fetched earlier and
+// kept in the local cache (<persistentDataPath>/Configs/<section>.json), else those bundled in data/ (<data>/Configs/);
+// an absent file is an absent section; a fetch answers at once that nothing changed (no server here).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -31,6 +32,7 @@ namespace Alsanor.Services.ConfigService
         public SbsAbTesting abTesting { get; } = new SbsAbTesting();
 
         public static string ConfigsPath => Path.Combine(UnityEngine.Application.dataPath, "Configs");
+        static string CachePath => Path.Combine(UnityEngine.Application.persistentDataPath, "Configs");
 
         public void Init(string publicKey) { PublicKey = publicKey; }
 
@@ -38,13 +40,18 @@ namespace Alsanor.Services.ConfigService
         public JSONNode GetConfig(string section)
         {
             if (cache.TryGetValue(section, out var node)) return node;
-            var file = Path.Combine(ConfigsPath, section + ".json");
+            var file = Path.Combine(CachePath, section + ".json");
+            if (BundledOnly || !File.Exists(file)) file = Path.Combine(ConfigsPath, section + ".json");
             node = File.Exists(file) ? JSON.Parse(File.ReadAllText(file)) : null;
             cache[section] = node;
             return node;
         }
 
-        public void ClearConfigsCache() => cache.Clear();
+        public void ClearConfigsCache()
+        {
+            cache.Clear();
+            if (Directory.Exists(CachePath)) Directory.Delete(CachePath, true);
+        }
 
         public void ReloadConfigs(string abTestGroups)
         {

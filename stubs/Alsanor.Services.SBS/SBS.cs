@@ -20,6 +20,7 @@ namespace Alsanor.Services
         {
             EnvironmentId = environmentId;
             ApplicationVersion = applicationVersion;
+            configService = null;
         }
 
         public static ISbsKeyValueStore KeyValueStore { get; } = new SbsKeyValueStore(() => Authentication.IsAuthenticated());

@@ -1,3 +1,7 @@
+using System;
+using System.IO;
+using Area730.Notifications;
+using UnityEngine;
 using Xunit;
 
 namespace SpiritBubbles.Tests
@@ -15,6 +19,92 @@ namespace SpiritBubbles.Tests
                 Assert.Contains("ResourceBarRoot/buyLivesButton/amountLabel \"5\"", screen);
                 Assert.Contains("Creating new UserInventory", play.Log.ToString());
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
+            }
+        }
+
+        [Fact]
+        public void SecondStartFindsTheSavedProgressAndACorruptSaveFallsBackToTheBackup()
+        {
+            string folder;
+            using (var first = new Play()) {
+                first.Do("wait 5");
+                folder = first.SaveFolder;
+            }
+            using (var second = new Play(folder)) {
+                Assert.Contains("Node 001-001-001/button [button]", second.Do("wait 5"));
+                Assert.DoesNotContain("Creating new", second.Log.ToString());
+            }
+            File.WriteAllText(Path.Combine(folder, "user_progress"), "garbage");
+            using (var third = new Play(folder)) {
+                Assert.Contains("Node 001-001-001/button [button]", third.Do("wait 5"));
+                Assert.Contains("Using PlayerPrefs backup for progress", third.Log.ToString());
+                Assert.DoesNotContain("[exception]", third.Log.ToString());
+            }
+        }
+
+        [Fact]
+        public void AConfigThatForcesAnUpdateShowsTheForceUpdateScreenInsteadOfTheCity()
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "sb-test-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(Path.Combine(folder, "Configs"));
+            string general = File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "data", "Configs", "general.json"));
+            File.WriteAllText(Path.Combine(folder, "Configs", "general.json"), general.Replace("\"forceUpdateTo\":\"1.0.0\"", "\"forceUpdateTo\":\"9.0.0\""));
+            using (var play = new Play(folder)) {
+                string screen = play.Do("wait 5");
+
+                Assert.Contains("scenes: ForceUpdate", screen);
+                Assert.Contains("ForceUpdateRoot/updateButton [button]", screen);
+                Assert.DoesNotContain("CityContextBootstrap", screen);
+            }
+        }
+
+        class Thrower : MonoBehaviour
+        {
+            public Exception exception;
+
+            void Update()
+            {
+                Exception thrown = exception;
+                exception = null;
+                if (thrown != null) {
+                    throw thrown;
+                }
+            }
+        }
+
+        [Fact]
+        public void AWhitelistedExceptionOnlyLeavesABreadcrumbAnotherShowsTheErrorOverlayWhoseDismissRestartsTheGame()
+        {
+            using (var play = new Play()) {
+                play.Do("wait 5");
+                var thrower = new GameObject("thrower").AddComponent<Thrower>();
+
+                thrower.exception = new Alsanor.Services.Core.Exceptions.SbsNetworkingRequestFailedException("offline");
+                Assert.DoesNotContain("ErrorOverlay", play.Do("frames 5"));
+                Assert.Contains("ERR(white) : SbsNetworkingRequestFailedException", play.Log.ToString());
+
+                thrower.exception = new InvalidOperationException("broken");
+                Assert.Contains("ErrorOverlay/dismissButton [button]", play.Do("frames 5"));
+
+                string screen = play.Do("tap dismissButton\nwait 8");
+                Assert.Contains("ApplicationController::Reset", play.Log.ToString());
+                Assert.Contains("Node 001-001-001/button [button]", screen);
+            }
+        }
+
+        [Fact]
+        public void GoingToTheBackgroundSchedulesTheNotificationsAndComingBackClearsThem()
+        {
+            using (var play = new Play()) {
+                play.Do("wait 6");
+                int cleared = AndroidNotifications.ClearCount;
+
+                play.Do("pause");
+                Assert.Contains("Scheduling notifications", play.Log.ToString());
+                Assert.Contains("\"sessionCount\":1", UnityEngine.PlayerPrefs.GetString("PLAYER_PREFS_LOCAL_HISTORY"));
+
+                play.Do("resume\nwait 6");
+                Assert.Equal(cleared + 1, AndroidNotifications.ClearCount);
             }
         }
     }

@@ -83,7 +83,7 @@ namespace UnityEngine.StandIn
                 if (!more)
                 {
                     co._stack.Pop();
-                    if (co._stack.Count == 0) { Finish(co); return; }
+                    if (co._stack.Count == 0) { Finish(co); ResumeWaiters(co); return; }
                     if (fresh.Contains(top)) { co._wait = null; co._frame = Time.frameCount; return; } // a sub-routine ended at once: go on next frame
                     continue;
                 }
@@ -94,6 +94,9 @@ namespace UnityEngine.StandIn
                 return;
             }
         }
+
+        /// <summary>As in Unity, a coroutine waiting on a coroutine or an async operation goes on as soon as that ends.</summary>
+        internal static void ResumeWaiters(object w) { foreach (var c in Coroutines.Where(c => !c._done && c._wait == w).ToList()) Step(c); }
 
         /// <summary>phase 0: after Update; 1: after a fixed step; 2: end of frame.</summary>
         static void ResumeCoroutines(int phase)

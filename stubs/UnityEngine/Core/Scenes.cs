@@ -118,7 +118,7 @@ namespace UnityEngine.StandIn
             {
                 _loads.Remove(l);
                 if (l.name != null) LoadNow(l.name, l.mode);
-                if (l.op != null) Guard(l.op.Done);
+                if (l.op != null) { Guard(l.op.Done); ResumeWaiters(l.op); }
             }
         }
 
