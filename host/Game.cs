@@ -16,9 +16,10 @@ namespace SpiritBubbles.Host
         const int FRAMES_PER_SECOND = 60;
         const string LAUNCHER_SCENE = "Launcher";
 
-        /// <summary>The first scene: the launcher, the services the Application scene finds with FindObjectOfType, the back button.</summary>
+        /// <summary>The first scene: the launcher, the services the Application scene finds with FindObjectOfType, the back
+        /// button handler and the sounds' registration.</summary>
         static readonly string[] LauncherTypes = {
-            "ApplicationLauncher", "PaymentService", "SocialIdentityService", "VideoAdsService", "BackButtonHandler"
+            "ApplicationLauncher", "PaymentService", "SocialIdentityService", "VideoAdsService", "BackButtonHandler", "SoundsCollectionLifecycle"
         };
 
         static readonly Assembly GameAssembly = typeof(alsanor.spiritbubbles.gameplay.ObjectivesModel).Assembly;
@@ -147,7 +148,15 @@ namespace SpiritBubbles.Host
         {
             Camera camera = Camera.main;
             Vector3 screen = camera == null ? new Vector3(x, y, 0) : camera.WorldToScreenPoint(new Vector3(x, y, 0));
+            bool press = down && !Input.GetMouseButton(0);
             HostInput.SetPointer(new Vector2(screen.x, screen.y), down);
+            if (press) {
+                // The finger lands on the world (no UI raycast here): the pointer-down handlers hear it.
+                var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(screen.x, screen.y) };
+                foreach (var handler in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerDownHandler>().ToList()) {
+                    handler.OnPointerDown(data);
+                }
+            }
             RunFrames(1);
         }
 

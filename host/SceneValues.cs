@@ -31,6 +31,10 @@ namespace SpiritBubbles.Host
                     // The start: the launcher scene's services outlive the scenes loaded after it.
                     root.AddComponent(Game.GameType("DontEverDestroy"));
                 }
+                foreach (SoundsCollectionLifecycle sounds in root.GetComponentsInChildren<SoundsCollectionLifecycle>(true)) {
+                    // The start: every sound the game plays (blank clips), registered with the audio engine.
+                    sounds.collections.Add(Resources.Load<SoundsCollection>("SoundsCollection"));
+                }
                 foreach (CharacterSpeechFullScreenRoot speech in root.GetComponentsInChildren<CharacterSpeechFullScreenRoot>(true)) {
                     // City tutorials: the speaking character and its bubble, facing right [0] or left [1].
                     speech.characters = new[] { Blank<CharacterSpeechFullScreenCharactersContainer>("charactersRight", speech), Blank<CharacterSpeechFullScreenCharactersContainer>("charactersLeft", speech) };

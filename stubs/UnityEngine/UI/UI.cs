@@ -24,7 +24,11 @@ namespace UnityEngine.UI
     public abstract class Graphic : UIBehaviour
     {
         public Color color = Color.white;
-        public Material material;
+        [SerializeField] Material m_Material;
+        static Material _defaultMaterial;
+        // Unity's Graphic answers its default material while none is set.
+        public virtual Material material { get => m_Material ?? defaultMaterial; set => m_Material = value; }
+        public virtual Material defaultMaterial => _defaultMaterial ??= new Material((Shader)null);
         public bool raycastTarget = true;
         public RectTransform rectTransform => transform as RectTransform;
         public virtual void SetNativeSize() { }

@@ -1,0 +1,142 @@
+// The Gameplay scene's values that only its scene file and prefabs would hold: the play field (camera, walls, sensors,
+// cannon anchors) and the bubble and hinge prefabs' parts, in world units of the game's HexGrid (cells 1 wide).
+using UnityEngine;
+using UnityEngine.SceneManagement;
+using alsanor.spiritbubbles;
+using alsanor.spiritbubbles.gameplay;
+
+namespace SpiritBubbles.Host
+{
+    static partial class SceneValues
+    {
+        // The view: a portrait camera 20 high (11.25 wide on the 9:16 screen) over the grid's 11 columns; the cannon below.
+        const float VIEW_X = 5.5f, VIEW_Y = 6.5f, VIEW_HALF_HEIGHT = 10f, CANNON_Y = -1.5f;
+        const float BUBBLE_RADIUS = 0.5f, PRE_COLLISION_RADIUS = 0.75f;
+
+        static partial void Gameplay(Scene scene, GameObject root)
+        {
+            foreach (GameplayBottomView bottom in root.GetComponentsInChildren<GameplayBottomView>(true)) {
+                // Job 6: the boost buttons, one per boost.
+                bottom.removeHingeButton.boostType = BoostType.RemoveHinge;
+                bottom.fireballButton.boostType = BoostType.Fireball;
+                bottom.bombRushButton.boostType = BoostType.BombRush;
+            }
+            var bootstrap = root.GetComponent<GameplayContextBootstrap>();
+            if (bootstrap == null) {
+                return;
+            }
+            // Project settings (the layer collision matrix): falling bubbles pass through the grid, shots and each other.
+            foreach (string layer in new[] { Layers.GRID, Layers.PROJECTILES, Layers.BUBBLES_FALLING }) {
+                Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.BUBBLES_FALLING), LayerMask.NameToLayer(layer));
+            }
+            // Job 2: the cannon turns a touch into an angle through this camera; it scrolls with the level.
+            Transform scroll = bootstrap.levelScrollEngine.transform;
+            Camera camera = bootstrap.gameplayCameraEngine.cameraHere;
+            camera.tag = Tags.MAIN_CAMERA;
+            camera.orthographicSize = VIEW_HALF_HEIGHT;
+            Place(camera, scroll, VIEW_X, VIEW_Y);
+            camera.transform.position += Vector3.back * 10;
+            bootstrap.cannonEngine.gameCamera = bootstrap.fireballCannonEngine.gameCamera = camera;
+            bootstrap.levelBackgroundEngine.gameplayCamera = bootstrap.ScrollingOverlayEffectsEngine.gameplayCamera = camera;
+            bootstrap.cameraShakeEngine.cameraTransform = camera.transform;
+            // Job 2: the cannon's anchors (loaded bubble, queued bubble to its left) and the swap area around both.
+            CannonEngine cannon = bootstrap.cannonEngine;
+            Place(cannon, scroll, VIEW_X, CANNON_Y);
+            Place(cannon.queuedBubbleAnchor, cannon.transform, VIEW_X - 1.5f, CANNON_Y - 1f);
+            cannon.bubblesSwapArea.queuedBubbleSwapAreaCenter = cannon.queuedBubbleAnchor;
+            cannon.bubblesSwapArea.loadedBubbleSwapAreaCenter = cannon.loadedBubbleAnchor;
+            cannon.bubblesSwapArea.queuedBubbleSwapAreaRadius = cannon.bubblesSwapArea.loadedBubbleSwapAreaRadius = 0.6f;
+            FireballCannonEngine fireballCannon = bootstrap.fireballCannonEngine;
+            Place(fireballCannon, scroll, VIEW_X, CANNON_Y);
+            foreach (AimingLineBehaviour line in new[] { cannon.aimingLine, fireballCannon.aimingLine }) {
+                // The aiming line's dots.
+                line.dotPrefab.AddComponent<AimingLineDotBehaviour>().sprite = line.dotPrefab.AddComponent<SpriteRenderer>();
+            }
+            // Job 2: the play field closed by walls (left, right, above the top row) so that every shot ends.
+            Wall("leftWall", scroll, -0.5f, VIEW_Y, 1f, 60f);
+            Wall("rightWall", scroll, 11.5f, VIEW_Y, 1f, 60f);
+            Wall("ceiling", bootstrap.levelScrollEngine.screenTop, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f);
+            // Job 2: the sensors: on screen (sets isOnScreen: nothing explodes without it), the bottom that removes what
+            // falls, the scroll's bottom band, the area where moving elements are watched.
+            Place(bootstrap.levelScrollEngine.screenTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT);
+            Place(bootstrap.levelScrollEngine.cullingTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 2f);
+            ColliderEventsReporter onScreen = bootstrap.gridNodeOnScreenSensorEngine.colliderEventsReporter;
+            onScreen.isReportingTriggerEnter = true;
+            Sensor(onScreen, scroll, VIEW_Y, VIEW_HALF_HEIGHT * 2);
+            Sensor(bootstrap.levelBottomSensorEngine, scroll, CANNON_Y - 4f, 2f);
+            bootstrap.levelScrollEngine.bottomSensor.isReportingTriggerStay = true;
+            Sensor(bootstrap.levelScrollEngine.bottomSensor, scroll, 4f, 8f);
+            Place(bootstrap.movingElementsSensorEngine, scroll, VIEW_X, VIEW_Y);
+            bootstrap.movingElementsSensorEngine.transform.localScale = new Vector3(12f, VIEW_HALF_HEIGHT * 2, 1);
+            // Job 2: the gameplay input reads the drag threshold of the current event system.
+            Blank<UnityEngine.EventSystems.EventSystem>("eventSystem", bootstrap);
+            // Job 1: the bubble prefab (the pool's, also the one the cannon measures its aiming line with).
+            BubbleBehaviour bubble = bootstrap.bubblesEngine.bubblesPool.prefab;
+            Bubble(bubble);
+            cannon.bubblePrefabForGettingRadius = fireballCannon.bubblePrefabForGettingRadius = bubble;
+            // Job 1: the hinges hold their bubble with a joint on a body of their own.
+            HingesEngine hinges = bootstrap.hingesEngine;
+            foreach (HingesPool pool in new[] { hinges.hingesPool, hinges.goldenHingesPool }) {
+                Hinge(pool);
+            }
+        }
+
+        static void Place(Component c, Transform parent, float x, float y)
+        {
+            c.transform.SetParent(parent, false);
+            c.transform.position = new Vector3(x, y, c.transform.position.z);
+        }
+
+        static void Wall(string name, Component parent, float x, float y, float width, float height)
+        {
+            var wall = Blank<BoxCollider2D>(name, parent);
+            wall.size = new Vector2(width, height);
+            wall.tag = Tags.WALL;
+            wall.transform.position = new Vector3(x, y, 0);
+        }
+
+        static void Sensor(Component sensor, Transform parent, float y, float height)
+        {
+            Place(sensor, parent, VIEW_X, y);
+            var box = sensor.gameObject.AddComponent<BoxCollider2D>();
+            box.isTrigger = true;
+            box.size = new Vector2(12f, height);
+        }
+
+        /// <summary>A bubble: body, node, speed keeper on its own object (tag Bubble), the larger pre-collision trigger on a child.</summary>
+        static void Bubble(BubbleBehaviour bubble)
+        {
+            GameObject go = bubble.gameObject;
+            foreach (Component part in new Component[] { bubble.rigidbody2DHere, bubble.collisionCollider, bubble.maintainSpeedBehavior, bubble.gridNodeBehaviour, bubble.preCollisionEventsReporter, bubble.bubblesEngine }) {
+                if (part != null && part.gameObject != go) {
+                    Object.DestroyImmediate(part.gameObject);
+                }
+            }
+            bubble.bubblesEngine = null;
+            go.tag = Tags.BUBBLE;
+            bubble.rigidbody2DHere = go.AddComponent<Rigidbody2D>();
+            bubble.collisionCollider = go.AddComponent<CircleCollider2D>();
+            bubble.collisionCollider.radius = BUBBLE_RADIUS;
+            bubble.gridNodeBehaviour = go.AddComponent<GridNodeBehaviour>();
+            bubble.gridNodeBehaviour.rigidbody2DHere = bubble.rigidbody2DHere;
+            bubble.maintainSpeedBehavior = go.AddComponent<MaintainSpeedBehaviour>();
+            bubble.maintainSpeedBehavior.rigidBody = bubble.rigidbody2DHere;
+            bubble.preCollisionEventsReporter = Blank<ColliderEventsReporter>("preCollision", bubble);
+            bubble.preCollisionEventsReporter.isReportingTriggerEnter = true;
+            bubble.preCollisionEventsReporter.tag = Tags.BUBBLE_PRE_COLLISION_TRIGGER;
+            var trigger = bubble.preCollisionEventsReporter.gameObject.AddComponent<CircleCollider2D>();
+            trigger.isTrigger = true;
+            trigger.radius = PRE_COLLISION_RADIUS;
+        }
+
+        static void Hinge(HingesPool pool)
+        {
+            GameObject go = pool.prefab.gameObject;
+            if (!(pool.prefab is HingeBehaviour)) {
+                Object.DestroyImmediate(pool.prefab);
+                pool.prefab = go.AddComponent<HingeBehaviour>();
+            }
+            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        }
+    }
+}
