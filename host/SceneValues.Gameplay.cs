@@ -1,5 +1,6 @@
 // The Gameplay scene's values that only its scene file and prefabs would hold: the play field (camera, walls, sensors,
 // cannon anchors) and the bubble and hinge prefabs' parts, in world units of the game's HexGrid (cells 1 wide).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using alsanor.spiritbubbles;
@@ -21,6 +22,17 @@ namespace SpiritBubbles.Host
                 bottom.fireballButton.boostType = BoostType.Fireball;
                 bottom.bombRushButton.boostType = BoostType.BombRush;
             }
+            foreach (ExtraShotsPanel panel in root.GetComponentsInChildren<ExtraShotsPanel>(true)) {
+                // Job 4: the extra-shots offer's four packages (PrepareExtraShotsPanelConfigCommand), four bubbles each.
+                panel.packageButtons = new ExtraShotsPackageButton[4];
+                for (int i = 0; i < panel.packageButtons.Length; i++) {
+                    panel.packageButtons[i] = Blank<ExtraShotsPackageButton>("package" + (i + 1), panel);
+                    panel.packageButtons[i].bubbleSprites = new UnityEngine.UI.Image[4];
+                    for (int j = 0; j < 4; j++) {
+                        panel.packageButtons[i].bubbleSprites[j] = Blank<UnityEngine.UI.Image>("bubble" + (j + 1), panel.packageButtons[i]);
+                    }
+                }
+            }
             var bootstrap = root.GetComponent<GameplayContextBootstrap>();
             if (bootstrap == null) {
                 return;
@@ -36,6 +48,9 @@ namespace SpiritBubbles.Host
             camera.orthographicSize = VIEW_HALF_HEIGHT;
             Place(camera, scroll, VIEW_X, VIEW_Y);
             camera.transform.position += Vector3.back * 10;
+            foreach (Camera blank in new[] { bootstrap.cannonEngine.gameCamera, bootstrap.fireballCannonEngine.gameCamera, bootstrap.levelBackgroundEngine.gameplayCamera, bootstrap.ScrollingOverlayEffectsEngine.gameplayCamera }) {
+                Object.DestroyImmediate(blank.gameObject);
+            }
             bootstrap.cannonEngine.gameCamera = bootstrap.fireballCannonEngine.gameCamera = camera;
             bootstrap.levelBackgroundEngine.gameplayCamera = bootstrap.ScrollingOverlayEffectsEngine.gameplayCamera = camera;
             bootstrap.cameraShakeEngine.cameraTransform = camera.transform;
@@ -55,11 +70,12 @@ namespace SpiritBubbles.Host
             // Job 2: the play field closed by walls (left, right, above the top row) so that every shot ends.
             Wall("leftWall", scroll, -0.5f, VIEW_Y, 1f, 60f);
             Wall("rightWall", scroll, 11.5f, VIEW_Y, 1f, 60f);
-            Wall("ceiling", bootstrap.levelScrollEngine.screenTop, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f);
             // Job 2: the sensors: on screen (sets isOnScreen: nothing explodes without it), the bottom that removes what
             // falls, the scroll's bottom band, the area where moving elements are watched.
             Place(bootstrap.levelScrollEngine.screenTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT);
             Place(bootstrap.levelScrollEngine.cullingTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 2f);
+            Wall("ceiling", scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f);
+            Wall("floor", scroll, VIEW_X, CANNON_Y - 3f, 13f, 1f);
             ColliderEventsReporter onScreen = bootstrap.gridNodeOnScreenSensorEngine.colliderEventsReporter;
             onScreen.isReportingTriggerEnter = true;
             Sensor(onScreen, scroll, VIEW_Y, VIEW_HALF_HEIGHT * 2);
@@ -74,6 +90,16 @@ namespace SpiritBubbles.Host
             BubbleBehaviour bubble = bootstrap.bubblesEngine.bubblesPool.prefab;
             Bubble(bubble);
             cannon.bubblePrefabForGettingRadius = fireballCannon.bubblePrefabForGettingRadius = bubble;
+            // Job 6: the fireball: a body that bounces off the walls, passes the grid and touches its nodes with a trigger.
+            Fireball(bootstrap.fireballProjectileEngine.fireballBehaviour);
+            // Job 2: the effects a pop, a drop and a freed hinge play (pools of the effects' base class).
+            OverlayEffectsEngine effects = bootstrap.overlayEffectsEngine;
+            effects.bubbleFlashPool.prefab = Prefab<BubbleFlashEffectBehaviour>(effects.bubbleFlashPool.prefab);
+            effects.bubbleExplosionPool.prefab = Prefab<BubbleExplosionEffectBehaviour>(effects.bubbleExplosionPool.prefab);
+            effects.droppingHingePool.prefab = Prefab<DroppingHingeEffectBehaviour>(effects.droppingHingePool.prefab);
+            effects.powerUpSpawnPool.prefab = Prefab<SpawnPowerUpEffectBehaviour>(effects.powerUpSpawnPool.prefab);
+            effects.ironBubbleExplosionPool.prefab = Prefab<IronBubbleExplosionEffectBehaviour>(effects.ironBubbleExplosionPool.prefab);
+            effects.throwHingePool.prefab = Prefab<ThrowHingeEffectBehaviour>(effects.throwHingePool.prefab);
             // Job 1: the hinges hold their bubble with a joint on a body of their own.
             HingesEngine hinges = bootstrap.hingesEngine;
             foreach (HingesPool pool in new[] { hinges.hingesPool, hinges.goldenHingesPool }) {
@@ -129,14 +155,37 @@ namespace SpiritBubbles.Host
             trigger.radius = PRE_COLLISION_RADIUS;
         }
 
+        static void Fireball(FireballBehaviour fireball)
+        {
+            GameObject go = fireball.gameObject;
+            foreach (Component part in new Component[] { fireball.rigidBody2D, fireball.maintainSpeedBehaviour, fireball.colliderEventsReporter }) {
+                Object.DestroyImmediate(part.gameObject);
+            }
+            fireball.rigidBody2D = go.AddComponent<Rigidbody2D>();
+            fireball.rigidBody2D.gravityScale = 0;
+            go.AddComponent<CircleCollider2D>().radius = BUBBLE_RADIUS;
+            fireball.maintainSpeedBehaviour = go.AddComponent<MaintainSpeedBehaviour>();
+            fireball.maintainSpeedBehaviour.rigidBody = fireball.rigidBody2D;
+            fireball.colliderEventsReporter = Blank<ColliderEventsReporter>("fireTrigger", fireball);
+            fireball.colliderEventsReporter.isReportingTriggerEnter = true;
+            var trigger = fireball.colliderEventsReporter.gameObject.AddComponent<CircleCollider2D>();
+            trigger.isTrigger = true;
+            trigger.radius = BUBBLE_RADIUS;
+            go.SetActive(false);
+        }
+
         static void Hinge(HingesPool pool)
         {
-            GameObject go = pool.prefab.gameObject;
             if (!(pool.prefab is HingeBehaviour)) {
-                Object.DestroyImmediate(pool.prefab);
-                pool.prefab = go.AddComponent<HingeBehaviour>();
+                pool.prefab = Prefab<HingeBehaviour>(pool.prefab);
             }
-            go.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+            pool.prefab.gameObject.AddComponent<Rigidbody2D>().bodyType = RigidbodyType2D.Kinematic;
+        }
+
+        /// <summary>A prefab of the subclass a pool of a base class spawns (a filled asset, not in the scene).</summary>
+        static T Prefab<T>(Component blank) where T : Component
+        {
+            return UnityEngine.StandIn.EngineLoop.Placeholder<T>("prefab", blank.gameObject);
         }
     }
 }

@@ -15,6 +15,7 @@ namespace SpiritBubbles.Host
         static partial void City(Scene scene, GameObject root);
         static partial void Gameplay(Scene scene, GameObject root);
         static partial void Meta(Scene scene, GameObject root);
+        static partial void Elements(Scene scene, GameObject root);
 
         static T Blank<T>(string name, Component parent) where T : Component
         {
@@ -27,6 +28,7 @@ namespace SpiritBubbles.Host
                 City(scene, root);
                 Gameplay(scene, root);
                 Meta(scene, root);
+                Elements(scene, root);
                 if (scene.name == "Launcher") {
                     // The start: the launcher scene's services outlive the scenes loaded after it.
                     root.AddComponent(Game.GameType("DontEverDestroy"));

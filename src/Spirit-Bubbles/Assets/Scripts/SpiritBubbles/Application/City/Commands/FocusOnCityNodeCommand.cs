@@ -6,7 +6,7 @@ using alsanor.spiritbubbles.foundation;
 namespace alsanor.spiritbubbles.city
 {
     /// <summary>
-    /// Moves the camera to a node of the city (its level button, else its building) and plays the node's reveal animation.
+    /// Moves the camera to a node of the city (its level button, else its building) and plays the reveal animation of a node no longer hidden.
     /// </summary>
     public class FocusOnCityNodeCommand : BaseAsyncCommand
     {
@@ -39,7 +39,10 @@ namespace alsanor.spiritbubbles.city
                 yield return _cityEngine.FocusOnBuildingNode(nodePath, FOCUS_DURATION);
             }
 
-            yield return _cityEngine.PlayRevealNodeAnimation(nodePath);
+            if (!_cityModel.IsHidden(nodePath))
+            {
+                yield return _cityEngine.PlayRevealNodeAnimation(nodePath);
+            }
         }
     }
 }
