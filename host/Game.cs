@@ -168,7 +168,13 @@ namespace SpiritBubbles.Host
                     continue;
                 }
                 var button = go.GetComponent<UnityEngine.UI.Button>();
+                var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
                 var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
+                if (toggle != null && toggle.IsInteractable() && !alsanor.spiritbubbles.BlockInputEngine.IsAnyBlockInputEngineLocked()) {
+                    toggle.isOn = !toggle.isOn;
+                    RunFrames(1);
+                    return true;
+                }
                 if ((button != null && button.IsInteractable()) || (worldButton != null && worldButton.isActiveAndEnabled && worldButton.interactable)) {
                     if (alsanor.spiritbubbles.BlockInputEngine.IsAnyBlockInputEngineLocked()) {
                         _out.WriteLine("input blocked: " + name);
@@ -193,7 +199,7 @@ namespace SpiritBubbles.Host
 
         static bool Matches(GameObject go, string name)
         {
-            return go.name == name || Path(go).EndsWith("/" + name);
+            return ("/" + Path(go)).EndsWith("/" + name);
         }
 
         static string Path(GameObject go)
@@ -222,6 +228,10 @@ namespace SpiritBubbles.Host
                 var button = go.GetComponent<UnityEngine.UI.Button>();
                 if (button != null) {
                     sb.Append(button.IsInteractable() ? " [button]" : " [button, off]");
+                }
+                var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
+                if (toggle != null) {
+                    sb.Append(toggle.isOn ? " [toggle, on" : " [toggle, off").Append(toggle.IsInteractable() ? "]" : ", disabled]");
                 }
                 var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
                 if (worldButton != null) {

@@ -64,18 +64,20 @@ namespace SpiritBubbles.Host
             FireballCannonEngine fireballCannon = bootstrap.fireballCannonEngine;
             Place(fireballCannon, scroll, VIEW_X, CANNON_Y);
             foreach (AimingLineBehaviour line in new[] { cannon.aimingLine, fireballCannon.aimingLine }) {
-                // The aiming line's dots.
+                // Job 2: the aiming line's dots.
                 line.dotPrefab.AddComponent<AimingLineDotBehaviour>().sprite = line.dotPrefab.AddComponent<SpriteRenderer>();
             }
-            // Job 2: the play field closed by walls (left, right, above the top row) so that every shot ends.
+            // Job 2: the play field closed by walls (left, right, above the screen, below the cannon): a shot that meets no
+            // bubble of its colour bounces until its health is spent (ReduceShotBubbleHealthCommand), so every shot ends.
             Wall("leftWall", scroll, -0.5f, VIEW_Y, 1f, 60f);
             Wall("rightWall", scroll, 11.5f, VIEW_Y, 1f, 60f);
-            // Job 2: the sensors: on screen (sets isOnScreen: nothing explodes without it), the bottom that removes what
-            // falls, the scroll's bottom band, the area where moving elements are watched.
-            Place(bootstrap.levelScrollEngine.screenTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT);
-            Place(bootstrap.levelScrollEngine.cullingTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 2f);
             Wall("ceiling", scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f);
             Wall("floor", scroll, VIEW_X, CANNON_Y - 3f, 13f, 1f);
+            // Job 2: the screen's top (bubbles below it are "completely on screen": the cannon deals their colours) and the
+            // sensors: on screen (sets isOnScreen: nothing explodes without it), the level's bottom (grid bubbles reaching it
+            // fall through), the scroll's band (the level scrolls while no bubble stays in it), the moving-elements area.
+            Place(bootstrap.levelScrollEngine.screenTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT);
+            Place(bootstrap.levelScrollEngine.cullingTop, scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 2f);
             ColliderEventsReporter onScreen = bootstrap.gridNodeOnScreenSensorEngine.colliderEventsReporter;
             onScreen.isReportingTriggerEnter = true;
             Sensor(onScreen, scroll, VIEW_Y, VIEW_HALF_HEIGHT * 2);

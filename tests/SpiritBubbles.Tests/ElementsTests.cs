@@ -1,0 +1,304 @@
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using Alsanor.Services.Core.Storage;
+using alsanor.spiritbubbles.gameplay;
+using alsanor.spiritbubbles.gameplay.config;
+using alsanor.spiritbubbles.foundation;
+using UnityEngine;
+using Xunit;
+
+namespace SpiritBubbles.Tests
+{
+    /// <summary>The level elements, each from a level of its own: the third tier of nodes 2-9 of the shipped city.</summary>
+    public class ElementsTests
+    {
+        /// <summary>Starts the game on a save (signed as the game signs it) whose progress opens the third tier of the node,
+        /// taps the node, its play button and the objective dialog's continue.</summary>
+        static Play Level(int node)
+        {
+            string folder = Path.Combine(Path.GetTempPath(), "sb-elements-" + Guid.NewGuid().ToString("N"));
+            var levels = string.Join(",", Enumerable.Range(1, node).Select(n => $"\"001-001-{n:D3}\":{{\"highestBeatenTier\":{(n < node ? 3 : 2)},\"highscore\":0}}"));
+            new SbsSignedStorage(new SbsBasePathStorage(folder, new SbsFileStorage()), "STORAGE_SIGNING_SECRET_PLACEHOLDER").Save("user_progress",
+                "{\"worldProgress\":{\"currentCity\":1,\"citiesUnlocked\":1},\"cityProgresses\":{\"1\":{\"levelsProgress\":{" + levels + "}}},"
+                + "\"tutorialsProgress\":{\"featuresUnlocked\":[\"TIERS\"],\"tutorialsCompleted\":[\"LAUNCH_LEVEL_FROM_MAP\",\"RESOURCE_COLLECTION\",\"CONSTRUCTION_SITES_AND_TIERS\"]}}", 4);
+            var play = new Play(folder);
+            play.Do($"wait 5\ntap Node 001-001-{node:D3}/button\nwait 2\ntap playButton\nwait 8\ntap continueButton\nwait 2");
+            return play;
+        }
+
+        static GameplayContextBootstrap Bootstrap => UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
+        static T Get<T>() => Bootstrap.context.injectionBinder.GetInstance<T>();
+
+        /// <summary>Shoots, as a player would, at the lowest grid bubble of the loaded colour (else the lowest), until the
+        /// objective is reached or the shots given are spent; returns the screen.</summary>
+        static string PlayToGoal(Play play, int shots)
+        {
+            for (int i = 0; i < shots && Bootstrap != null && Get<ObjectivesModel>().progress < Get<ObjectivesModel>().goal && Get<CannonModel>().CurrentBubble != null; i++) {
+                BubbleColor color = Get<CannonModel>().CurrentBubble.color;
+                var grid = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).Where(b => b != null && b.state == BubbleState.Grid)
+                    .Select(b => (b, p: Bootstrap.bubblesEngine.GetBubblePosition(b))).OrderBy(t => t.p.y).ThenBy(t => Math.Abs(t.p.x - 5.5f)).ToList();
+                if (grid.Count == 0) {
+                    break;
+                }
+                var target = grid.Where(t => t.b.color == color).Concat(grid).First().p;
+                play.Do(FormattableString.Invariant($"shoot {target.x:0.00} {target.y:0.00}\nwait 3"));
+            }
+            return play.Do("wait 2");
+        }
+
+        [Theory]
+        [InlineData(2, ObjectiveType.Balloon)]
+        [InlineData(3, ObjectiveType.Collectibles)]
+        [InlineData(4, ObjectiveType.Fire)]
+        [InlineData(5, ObjectiveType.MineCart)]
+        [InlineData(6, ObjectiveType.PigeonHouse)]
+        public void Objectives(int node, ObjectiveType objective)
+        {
+            using (var play = Level(node)) {
+                Assert.Contains($"Loading level: E", play.Log.ToString());
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
+                var model = Get<ObjectivesModel>();
+                Assert.Equal(objective, model.objectiveType);
+                Assert.Equal(0, model.progress);
+                int built = objective == ObjectiveType.Balloon ? Get<ObjectiveBalloonModel>().balloons.Count
+                    : objective == ObjectiveType.Collectibles ? Get<LevelModel>().gridNodeList.Count(n => n.ObjectiveCollectibleData != null)
+                    : objective == ObjectiveType.Fire ? Get<FireObjectiveModel>().roomsQueue.Count
+                    : objective == ObjectiveType.MineCart ? Get<MineCartObjectiveModel>().waypoints.Count
+                    : Get<PigeonHouseModel>().pigeonHouses.Count;
+                Assert.True(built > 0, objective + " built nothing");
+                // fire and mine cart: a straight shot passes the lit torch then the unlit ones / the next waypoints
+                string screen = objective == ObjectiveType.Fire || objective == ObjectiveType.MineCart ? play.Do("shoot 5.5 13\nwait 5") : PlayToGoal(play, 25);
+                System.IO.File.WriteAllText("/tmp/e10/play-" + objective + ".txt", $"progress {Get<ObjectivesModel>().progress}/{Get<ObjectivesModel>().goal}\n" + play.Log + screen);
+                Assert.Contains("CeremonialYouWonRoot", screen);
+            }
+        }
+
+        [Fact]
+        public void FireRoomsHoldTheTorchesBetweenTheirDelimiters()
+        {
+            using (var play = Level(4)) {
+                var rooms = Get<FireObjectiveModel>().roomsQueue.ToList();
+                // delimiters at y 12 and 17: the torches at y 4 (lit), 7 and 10 below the first, the lit one at y 16.5 above
+                Assert.Equal(new[] { 3, 1 }, rooms.Select(r => r.flammables.Count));
+                Assert.Equal(new[] { true, false, false, true }, rooms.SelectMany(r => r.flammables).Select(f => f.isLit));
+                Assert.Equal(new[] { 12f, 17f }, rooms.Select(r => r.delimiter.yPosition));
+            }
+        }
+
+        [Fact]
+        public void MineCartWaypointsRunInTheirEditorOrder()
+        {
+            using (var play = Level(5)) {
+                var cart = Get<MineCartObjectiveModel>();
+                // the level lists them as 2, 0, 1
+                Assert.Equal(new[] { 0, 1, 2 }, cart.waypoints.Select(w => w.editorIndex));
+                Assert.Equal(new[] { MineCartWaypointState.Passed, MineCartWaypointState.Next, MineCartWaypointState.NotPassed }, cart.waypoints.Select(w => w.state));
+                Assert.Equal(1, cart.nextWaypointIndex);
+            }
+        }
+
+        [Fact]
+        public void PigeonThrowsAHingeEveryThirdShot()
+        {
+            using (var play = Level(6)) {
+                PigeonHouseData house = Get<PigeonHouseModel>().LowestPigeonHouse;
+                Assert.True(house.HasValidBubble);
+                var factory = Get<CommandFactory>();
+                int hinges = Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.hinge != null);
+                factory.Get<UpdatePigeonHousePenaltyCommand>().Execute();
+                factory.Get<UpdatePigeonHousePenaltyCommand>().Execute();
+                Assert.Equal(2, house.penaltyCounter);
+                factory.Get<UpdatePigeonHousePenaltyCommand>().Execute();
+                Assert.Equal(0, house.penaltyCounter);
+                play.Do("wait 3");
+                Assert.Equal(hinges + 1, Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.hinge != null));
+            }
+        }
+
+        [Fact]
+        public void LevelLogicIsBuiltFromTheLevelAndRunsFromItsTriggers()
+        {
+            using (var play = Level(8)) {
+                var logic = Get<LogicModel>();
+                Assert.Equal(3, logic.triggers.Count);
+                Assert.Single(logic.gridGroups);
+                Assert.Equal(2, logic.gridGroups[0].GridNodes.Count);
+                // LevelStart switched the cannon rule and the power-up attractor on: the attractor offers its group
+                Assert.Equal(2, logic.powerUpAttractorSwitches[0].GetAttractingGridNodes().Count);
+                Assert.Equal(new float[] { 0, 0, 1, 0, 0 }, Get<CannonModel>().CurrentCannonRule.config.spawningProbabilities);
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
+            }
+        }
+
+        [Fact]
+        public void TutorialsOpenTheirPopupWithItsAnimationScene()
+        {
+            using (var play = Level(9)) {
+                string screen = play.Game.Screen();
+                Assert.Contains("GameplayTutorialPopup", screen);
+                Assert.Contains("GoldenHingeGameplayTutorialPopupAnimation", screen);
+            }
+        }
+
+        [Fact]
+        public void ZDebug()
+        {
+            int node = int.Parse(Environment.GetEnvironmentVariable("E10_NODE") ?? "2");
+            using (var play = Level(node)) {
+                string s = "";
+                for (int k = 0; k < 6; k++) {
+                    PlayToGoal(play, 1);
+                    var c = Get<CompanionModel>();
+                    s += $"shot {k}: enabled {c.isEnabled} type {c.powerUpType} collected {c.collected}/{c.neededForSpawn} unspawned {c.unspawnedPowerUpsCount} powerUps {Get<LevelModel>().powerUpDataList.Count} progress {Get<ObjectivesModel>().progress}\n";
+                }
+                File.WriteAllText("/tmp/e10/debug.txt", s + play.Log + play.Game.Screen());
+            }
+        }
+
+        // ---- the rules the elements rest on ----
+
+        static LevelConfig Logic(params (int sender, int[] receivers)[] lines)
+        {
+            var config = new LevelConfig();
+            foreach (var line in lines) {
+                config.logic.logicSenders.Add(new LogicConnectionSenderConfig { id = line.sender, receiverRefs = line.receivers.ToList() });
+            }
+            foreach (int receiver in lines.SelectMany(l => l.receivers).Distinct()) {
+                config.logic.logicReceivers.Add(new LogicConnectionReceiverConfig { id = receiver });
+            }
+            return config;
+        }
+
+        [Fact]
+        public void LogicNodeSendsOnlyWhenAllItsReceiversWereTriggered()
+        {
+            var lines = new LogicLineDeserializer(Logic((1, new[] { 10 }), (2, new[] { 11 }), (3, new[] { 12 })));
+            var node = new LogicNodeBlock();
+            node.Setup(new LogicNodeConfig { receiverRefs = new List<int> { 10, 11 }, senderRef = 3 }, lines);
+            LogicReceiver output = lines.ResolveReceiverLines(12);
+            lines.ResolveSenderLines(1).Trigger();
+            Assert.False(output.WasTriggered());
+            lines.ResolveSenderLines(2).Trigger();
+            Assert.True(output.WasTriggered());
+            Assert.Equal(3, lines.LogicLines.Count);
+        }
+
+        [Fact]
+        public void ADisabledLineNeverTriggersAndALineTriggersOnce()
+        {
+            var line = new LogicLine();
+            int count = 0;
+            line.onTriggered.AddListener(() => count++);
+            line.Trigger();
+            line.Trigger();
+            Assert.Equal(1, count);
+            var disabled = new LogicLine();
+            disabled.Disable();
+            disabled.Trigger();
+            Assert.False(disabled.IsTriggered());
+        }
+
+        [Fact]
+        public void ATriggerFiresOnceAndAgainOnlyWhenItsReceiverRearmsIt()
+        {
+            var lines = new LogicLineDeserializer(Logic((1, new[] { 10 }), (2, new[] { 11 })));
+            var trigger = new LogicTriggerBlock();
+            trigger.Setup(new LogicTriggerConfig { triggerType = LogicTriggerType.ShotFinished, senderRef = 1, receiverRef = 11 }, lines);
+            Assert.False(trigger.IsActive);
+            lines.ResolveSenderLines(2).Trigger();
+            Assert.True(trigger.IsActive);
+            trigger.Trigger();
+            Assert.True(lines.ResolveReceiverLines(10).WasTriggered() || lines.LogicLines[0].IsTriggered());
+            Assert.False(trigger.IsActive);
+        }
+
+        [Theory]
+        [InlineData(false, true)]  // on: attracting
+        [InlineData(true, false)]  // off after on: no longer
+        public void ASwitchTurnsOnAndOff(bool off, bool attracting)
+        {
+            var config = Logic((1, new[] { 10 }), (2, new[] { 11 }));
+            var bubble = new BubbleData();
+            config.logic.gridGroups.Add(new GridGroupConfig { id = 5, bubbleIds = { 0 }, onDestroyedAllSenderId = 1, onDestroyedAnySenderId = 2 });
+            var lines = new LogicLineDeserializer(config);
+            var group = new GridGroupBlock();
+            group.Setup(config.logic.gridGroups[0], lines, new Dictionary<int, BubbleData> { { 0, bubble } }, new Dictionary<int, ObjectiveCollectibleData>());
+            var attractor = new PowerUpAttractorSwitchBlock();
+            attractor.Setup(new PowerUpAttractorSwitchConfig { switchOnRef = 10, switchOffRef = 11, gridGroupRef = 5 }, lines, new Dictionary<int, GridGroupBlock> { { 5, group } });
+            lines.ResolveSenderLines(1).Trigger();
+            if (off) {
+                lines.ResolveSenderLines(2).Trigger();
+            }
+            Assert.Equal(attracting ? 1 : 0, attractor.GetAttractingGridNodes().Count);
+        }
+
+        [Fact]
+        public void AGridGroupSendsOnAnyAndOnAllDisconnected()
+        {
+            var config = Logic((1, new[] { 10 }), (2, new[] { 11 }));
+            config.logic.gridGroups.Add(new GridGroupConfig { bubbleIds = { 0, 1 }, onDestroyedAllSenderId = 1, onDestroyedAnySenderId = 2 });
+            var lines = new LogicLineDeserializer(config);
+            var bubbles = new Dictionary<int, BubbleData> { { 0, new BubbleData() }, { 1, new BubbleData() } };
+            var group = new GridGroupBlock();
+            group.Setup(config.logic.gridGroups[0], lines, bubbles, new Dictionary<int, ObjectiveCollectibleData>());
+            group.GridNodeWasDisconnected(bubbles[0].GridNodeData);
+            Assert.True(lines.ResolveReceiverLines(11).WasTriggered() || lines.LogicLines[1].IsTriggered());
+            Assert.False(lines.LogicLines[0].IsTriggered());
+            group.GridNodeWasDisconnected(bubbles[1].GridNodeData);
+            Assert.True(lines.LogicLines[0].IsTriggered());
+        }
+
+        /// <summary>A row of bubbles (colors by letter: r, g, b), each adjacent to the next; '*' a power-up, 'h' a hinge on the one before.</summary>
+        static List<BubbleData> Row(string spec)
+        {
+            var bubbles = new List<BubbleData>();
+            foreach (char c in spec) {
+                if (c == '*') {
+                    bubbles.Last().powerUp = new BombPowerUpData().PowerUpData;
+                } else if (c == 'h') {
+                    bubbles.Last().hinge = new HingeData();
+                } else {
+                    var bubble = new BubbleData { color = c == 'r' ? BubbleColor.Red : c == 'g' ? BubbleColor.Green : BubbleColor.Blue };
+                    if (bubbles.Count > 0) {
+                        bubble.GridNodeData.adjacentNodes.Add(bubbles.Last().GridNodeData);
+                        bubbles.Last().GridNodeData.adjacentNodes.Add(bubble.GridNodeData);
+                    }
+                    bubbles.Add(bubble);
+                }
+            }
+            return bubbles;
+        }
+
+        static string Pick(BaseSpawnPowerUpFilter filter, string spec)
+        {
+            var bubbles = Row(spec);
+            return string.Concat(bubbles.Select(b => filter.GetFilterResult(bubbles).Contains(b) ? "1" : "0"));
+        }
+
+        [Theory]
+        [InlineData("NoPowerUp", "rg*b", "101")]           // never the bubble holding one; may end empty
+        [InlineData("NoPowerUp", "r*", "0")]
+        [InlineData("NoHinge", "rhgb", "011")]
+        [InlineData("NoHinge", "rhgh", "11")]              // nothing passes: all stay
+        [InlineData("AdjacentToOtherColor", "rrgg", "0110")]
+        [InlineData("AdjacentToHingeOfOtherColor", "rghrr", "1010")]
+        [InlineData("NotAdjacentToPowerUp", "rg*bb", "0101")]
+        [InlineData("FarFromHinges", "rrhgg", "0101")]             // the hinged bubble itself passes
+        [InlineData("CloseToPowerUpOnOtherColor2", "r*gbr", "1110")]
+        [InlineData("CloseToPowerUp1", "r*gbr", "0100")]
+        public void SpawnFiltersChooseWhereAPowerUpGoes(string filter, string row, string chosen)
+        {
+            BaseSpawnPowerUpFilter f = filter == "NoPowerUp" ? new NoPowerUpFilter()
+                : filter == "NoHinge" ? new NoHingeFilter()
+                : filter == "AdjacentToOtherColor" ? new AdjacentToOtherColorFilter()
+                : filter == "AdjacentToHingeOfOtherColor" ? new AdjacentToHingeOfOtherColorFilter()
+                : filter == "NotAdjacentToPowerUp" ? new NotAdjacentToPowerUpFilter()
+                : filter == "FarFromHinges" ? new FarFromHingesFilter()
+                : filter == "CloseToPowerUp1" ? new CloseToPowerUpFilter(1)
+                : (BaseSpawnPowerUpFilter)new CloseToPowerUpOnOtherColorFilter(2);
+            Assert.Equal(chosen, Pick(f, row));
+        }
+    }
+}
