@@ -82,6 +82,11 @@ namespace SpiritBubbles.Host
             onScreen.isReportingTriggerEnter = true;
             Sensor(onScreen, scroll, VIEW_Y, VIEW_HALF_HEIGHT * 2);
             Sensor(bootstrap.levelBottomSensorEngine, scroll, CANNON_Y - 4f, 2f);
+            // (on a layer of its own that what already falls passes: only what is still a grid node reaches it)
+            bootstrap.levelBottomSensorEngine.gameObject.layer = LayerMask.NameToLayer(Layers.IGNORE_RAYCAST);
+            foreach (string layer in new[] { Layers.BUBBLES_FALLING, Layers.BACKGROUND_FALLING }) {
+                Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.IGNORE_RAYCAST), LayerMask.NameToLayer(layer));
+            }
             bootstrap.levelScrollEngine.bottomSensor.isReportingTriggerStay = true;
             Sensor(bootstrap.levelScrollEngine.bottomSensor, scroll, 4f, 8f);
             Place(bootstrap.movingElementsSensorEngine, scroll, VIEW_X, VIEW_Y);

@@ -148,10 +148,22 @@ namespace SpiritBubbles.Tests
             int node = int.Parse(Environment.GetEnvironmentVariable("E10_NODE") ?? "2");
             using (var play = Level(node)) {
                 string s = "";
-                for (int k = 0; k < 6; k++) {
-                    PlayToGoal(play, 1);
-                    var c = Get<CompanionModel>();
-                    s += $"shot {k}: enabled {c.isEnabled} type {c.powerUpType} collected {c.collected}/{c.neededForSpawn} unspawned {c.unspawnedPowerUpsCount} powerUps {Get<LevelModel>().powerUpDataList.Count} progress {Get<ObjectivesModel>().progress}\n";
+                PlayToGoal(play, 1);
+                var c = Get<CompanionModel>();
+                s += $"after shot: collected {c.collected}\n";
+                var factory = Get<CommandFactory>();
+                var bubble = Get<GameplayStateModel>().onScreenBubbles[0];
+                while (c.unspawnedPowerUpsCount == 0) { factory.Get<CollectForCompanionCommand>().Execute(bubble); }
+                factory.Get<TrySpawningCompanionPowerUpsCommand>().Execute();
+                var list = Get<LevelModel>().powerUpDataList;
+                s += $"unspawned {c.unspawnedPowerUpsCount} powerUps {list.Count} {string.Join(",", list.Select(p => p.type + ":" + p.state))}\n";
+                play.Do("wait 2");
+                var on = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).FirstOrDefault(b => b != null && b.powerUp != null);
+                s += "on bubble " + (on == null ? "none" : on.color + " " + Bootstrap.bubblesEngine.GetBubblePosition(on)) + "\n";
+                if (on != null) {
+                    var p = Bootstrap.bubblesEngine.GetBubblePosition(on);
+                    Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> { on.GridNodeData }, GridNodesExplosionReason.ObjectiveObstacleCleared));
+                    for (int k = 0; k < 12; k++) { play.Do("wait 0.5"); s += $"t {k * 0.5}: {string.Join(",", list.Select(x => x.type + ":" + x.state + ":" + x.expirationTimer))} grid {Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid)}\n"; }
                 }
                 File.WriteAllText("/tmp/e10/debug.txt", s + play.Log + play.Game.Screen());
             }
