@@ -12,19 +12,27 @@ namespace SpiritBubbles.Host
         const string GRID_ELEMENT = "{'$type':'UnityEngine.Rigidbody2D'},{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.GridNodeBehaviour','rigidbody2DHere':'@'}";
 
         const string TRIGGER = "{'$type':'UnityEngine.CircleCollider2D','radius':0.5,'isTrigger':true}";
-        const float BALLOON_MASS = 15.3f;
 
         static partial void Elements(Scene scene, GameObject root)
         {
+            foreach (GameplayTutorialAimHereRoot aimHere in root.GetComponentsInChildren<GameplayTutorialAimHereRoot>(true)) {
+                // Elements job 5 (aim-here tutorial): the points of the hand's path, from the cannon up to the aim.
+                aimHere.handPathPoints = new System.Collections.Generic.List<GameObject>();
+                for (int i = 0; i < 3; i++) {
+                    Transform point = Blank<Transform>("handPathPoint" + i, aimHere);
+                    point.position = new Vector3(VIEW_X, CANNON_Y + 4f * i, 0);
+                    aimHere.handPathPoints.Add(point.gameObject);
+                }
+            }
             var bootstrap = root.GetComponent<GameplayContextBootstrap>();
             if (bootstrap == null) {
                 return;
             }
             // Elements job 1 (objectives): each element's prefab holds its behaviour (and a grid node where it sits in the grid).
             ObjectiveBalloonEngine balloons = bootstrap.objectiveBalloonEngine;
-            // The balloon: one body, heavy enough that its equilibrium force holds it still (BALLOON_MASS * g = 150), that the
+            // The balloon: one body, heavy enough that its equilibrium force holds it still (15.3 * g = 150), that the
             // elevating force lifts until the grid's bubbles stop it.
-            balloons.balloonPrefab = Prefab("balloonPrefab", "{'$type':'UnityEngine.Rigidbody2D','mass':" + BALLOON_MASS + "},{'$type':'UnityEngine.CircleCollider2D','radius':0.5}"
+            balloons.balloonPrefab = Prefab("balloonPrefab", "{'$type':'UnityEngine.Rigidbody2D','mass':15.3},{'$type':'UnityEngine.CircleCollider2D','radius':0.5}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.ObjectiveBalloonBehaviour','topBalloonRigidBody':'@','passedBubblesSensor':'@/sensor'}",
                 "{'name':'sensor','components':[{'$type':'alsanor.spiritbubbles.gameplay.PassedBubblesSensorBehaviour','objectiveBalloon':'@'}]}");
             balloons.balloonPrefab.GetComponent<ObjectiveBalloonBehaviour>().sideFlameParticlesPrefab = Prefab("flamePrefab", "{'$type':'UnityEngine.ParticleSystem'}").transform;
@@ -39,6 +47,9 @@ namespace SpiritBubbles.Host
             // Elements job 3 (obstacles): an iron bubble is a grid node the magnets pull; spikes.
             bootstrap.ironBubbleEngine.prefab = Prefab("ironPrefab", GRID_ELEMENT + ",{'$type':'alsanor.spiritbubbles.gameplay.IronMagnetInfluencedBehaviour','rigidBody2D':'@'}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.IronBubbleBehaviour','circleCollider':'@','rigidBody2D':'@','ironMagnetInfluencedBehaviour':'@'}").GetComponent<IronBubbleBehaviour>();
+            SpikesEngine spikes = bootstrap.spikesEngine;
+            spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
+            spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
             // Elements job 2 (power-ups): the cauldron along the bottom, under the cannon and above the sensor that removes what
             // falls, catches the falling bubbles and shards that charge the companion.
             CauldronBehaviour cauldron = Blank<CauldronBehaviour>("cauldron", bootstrap.levelScrollEngine);
@@ -47,17 +58,43 @@ namespace SpiritBubbles.Host
             trap.cauldron = cauldron;
             var mouth = cauldron.gameObject.AddComponent<BoxCollider2D>();
             mouth.isTrigger = true;
-            mouth.size = new Vector2(12f, 1f);
+            mouth.size = new Vector2(20f, 1f);
             bootstrap.cauldronsEngine.cauldrons = new[] { cauldron };
-            SpikesEngine spikes = bootstrap.spikesEngine;
-            spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
-            spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
+            // A shard: a small body slowed by the air, falling in the background, touching nothing but the cauldron (a trigger on
+            // the default layer).
+            int background = LayerMask.NameToLayer(Layers.BACKGROUND_FALLING);
+            for (int layer = 1; layer < 32; layer++) {
+                Physics2D.IgnoreLayerCollision(background, layer);
+            }
+            bootstrap.shardsEngine.shardsPool.prefab = Prefab("shardPrefab", "{'$type':'UnityEngine.Rigidbody2D','drag':2},{'$type':'UnityEngine.CircleCollider2D','radius':0.2,'isTrigger':true}"
+                + ",{'$type':'alsanor.spiritbubbles.gameplay.ShardBehaviour','rigidbodyHere':'@'}", "", Tags.BUBBLE_SHARD, background).GetComponent<ShardBehaviour>();
+            // Each power-up's pool spawns its own kind.
+            PowerUpsEngine powerUps = bootstrap.powerUpsEngine;
+            powerUps.bombPool.prefab = PowerUp("bomb", "BombBehaviour");
+            powerUps.fireCrackerPool.prefab = PowerUp("firecracker", "FirecrackerBehaviour");
+            powerUps.jumpingBombPool.prefab = PowerUp("jumpingBomb", "JumpingBombBehaviour");
+            powerUps.fireBombPool.prefab = PowerUp("fireBomb", "FireBombBehaviour");
+            // Elements job 3: a rope: its mesh drawn along the points of its physical links.
+            bootstrap.ropesEngine.ropePool.prefab = Prefab("ropePrefab", "{'$type':'alsanor.spiritbubbles.gameplay.RopeBehaviour','physicsRopeDescription':'@/links','ropeMeshRenderer':'@/mesh'}",
+                "{'name':'links','components':[{'$type':'alsanor.spiritbubbles.gameplay.PhysicsRopeDescription'}]},{'name':'mesh','components':[{'$type':'alsanor.spiritbubbles.gameplay.RopeMeshRenderer','ropeDescription':'@/links'}]}").GetComponent<RopeBehaviour>();
+            // Elements job 3: a lifting balloon: a body pulling its bubble up on a joint, drawn with a rope, its trigger (what power-ups and
+            // the mine cart enter).
+            bootstrap.liftingBalloonEngine.liftingBalloonPool.prefab = Prefab("liftingBalloonPrefab", "{'$type':'UnityEngine.Rigidbody2D'},{'$type':'UnityEngine.CircleCollider2D','radius':0.5}"
+                + ",{'$type':'alsanor.spiritbubbles.gameplay.LiftingBalloonBehaviour','rigidbody2DHere':'@','collider2d':'@','trigger':'@/trigger','rope':'@/rope'}",
+                "{'name':'rope','active':false,'components':[{'$type':'alsanor.spiritbubbles.gameplay.VerletRopeDescription'},{'$type':'VerletRope','verletRopeDescription':'@/rope','ropeMeshRenderer':'@/rope'}"
+                + ",{'$type':'alsanor.spiritbubbles.gameplay.RopeMeshRenderer','ropeDescription':'@/rope'}]}"
+                + ",{'name':'trigger','tag':'" + Tags.LIFTING_BALLOON + "','components':[{'$type':'UnityEngine.CircleCollider2D','radius':0.6,'isTrigger':true},{'$type':'alsanor.spiritbubbles.gameplay.LiftingBalloonColliderBehaviour','liftingBalloon':'@'}]}").GetComponent<LiftingBalloonBehaviour>();
+        }
+
+        static PowerUpBehaviour PowerUp(string name, string type)
+        {
+            return Prefab(name + "Prefab", "{'$type':'alsanor.spiritbubbles.gameplay." + type + "'}").GetComponent<PowerUpBehaviour>();
         }
 
         /// <summary>A prefab (an asset, filled as a prefab file would be) holding these components ("@" its own name), and children.</summary>
-        static GameObject Prefab(string name, string components, string children = "")
+        static GameObject Prefab(string name, string components, string children = "", string tag = "Untagged", int layer = 0)
         {
-            return EngineLoop.BuildGameObject(("{'name':'@','components':[" + components + "],'children':[" + children + "]}").Replace("@", name).Replace('\'', '"'));
+            return EngineLoop.BuildGameObject(("{'name':'@','tag':'" + tag + "','layer':" + layer + ",'components':[" + components + "],'children':[" + children + "]}").Replace("@", name).Replace('\'', '"'));
         }
     }
 }

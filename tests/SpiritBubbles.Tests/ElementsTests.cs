@@ -3,6 +3,7 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Alsanor.Services.Core.Storage;
+using alsanor.spiritbubbles;
 using alsanor.spiritbubbles.gameplay;
 using alsanor.spiritbubbles.gameplay.config;
 using alsanor.spiritbubbles.foundation;
@@ -70,8 +71,11 @@ namespace SpiritBubbles.Tests
                 Assert.True(built > 0, objective + " built nothing");
                 // fire and mine cart: a straight shot passes the lit torch then the unlit ones / the next waypoints
                 string screen = objective == ObjectiveType.Fire || objective == ObjectiveType.MineCart ? play.Do("shoot 5.5 13\nwait 5") : PlayToGoal(play, 25);
-                System.IO.File.WriteAllText("/tmp/e10/play-" + objective + ".txt", $"progress {Get<ObjectivesModel>().progress}/{Get<ObjectivesModel>().goal}\n" + play.Log + screen);
                 Assert.Contains("CeremonialYouWonRoot", screen);
+                Assert.True(model.progress >= model.goal);
+                if (objective == ObjectiveType.PigeonHouse) {
+                    Assert.Empty(Get<PigeonHouseModel>().pigeonHouses);   // its last bubble gone, the house is destroyed
+                }
             }
         }
 
@@ -117,55 +121,133 @@ namespace SpiritBubbles.Tests
             }
         }
 
+        /// <summary>The level's logic: at the start the cannon rule is overwritten, the power-up attractor and the story
+        /// elements are switched on (the input blocked until the late start); the first shot switches the story elements off;
+        /// the logic node switches the attractor off once the shot has finished and its grid group is gone.</summary>
         [Fact]
-        public void LevelLogicIsBuiltFromTheLevelAndRunsFromItsTriggers()
+        public void LevelLogic()
         {
             using (var play = Level(8)) {
                 var logic = Get<LogicModel>();
                 Assert.Equal(3, logic.triggers.Count);
-                Assert.Single(logic.gridGroups);
-                Assert.Equal(2, logic.gridGroups[0].GridNodes.Count);
-                // LevelStart switched the cannon rule and the power-up attractor on: the attractor offers its group
-                Assert.Equal(2, logic.powerUpAttractorSwitches[0].GetAttractingGridNodes().Count);
+                Assert.Equal(2, logic.gridGroups.Single().GridNodes.Count);
                 Assert.Equal(new float[] { 0, 0, 1, 0, 0 }, Get<CannonModel>().CurrentCannonRule.config.spawningProbabilities);
+                Assert.Equal(2, logic.powerUpAttractorSwitches[0].GetAttractingGridNodes().Count);
+                var story = Bootstrap.gameplayStoryElementEngine.GetComponentsInChildren<GameplayStoryElementBehaviour>(true);
+                Assert.Equal(3, story.Count(e => e.gameObject.activeSelf));
+                PlayToGoal(play, 1);
+                Assert.Equal(0, story.Count(e => e.gameObject.activeSelf));
+                Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(logic.gridGroups[0].GridNodes.ToList(), GridNodesExplosionReason.ObjectiveObstacleCleared));
+                play.Do("wait 2");
+                Assert.Empty(logic.powerUpAttractorSwitches[0].GetAttractingGridNodes());
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
+            }
+        }
+
+        /// <summary>A shot's dropped bubbles fall into the cauldron and charge the companion; the charge is completed as the
+        /// companion controller does on each catch; the power-up lands on a bubble the filters chose; exploding that bubble
+        /// launches it: it acts on the grid and is gone once its time has run out.</summary>
+        [Theory]
+        [InlineData(2, PowerUpType.Bomb)]
+        [InlineData(3, PowerUpType.Firecracker)]
+        [InlineData(4, PowerUpType.FireBomb)]
+        [InlineData(5, PowerUpType.JumpingBomb)]
+        public void PowerUps(int node, PowerUpType type)
+        {
+            using (var play = Level(node)) {
+                var companion = Get<CompanionModel>();
+                Assert.Equal(type, companion.powerUpType);
+                var factory = Get<CommandFactory>();
+                BubbleData collected = Get<GameplayStateModel>().onScreenBubbles[0];
+                while (Get<LevelModel>().powerUpDataList.Count == 0) {
+                    factory.Get<CollectForCompanionCommand>().Execute(collected);
+                    factory.Get<TrySpawningCompanionPowerUpsCommand>().Execute();
+                }
+                play.Do("wait 1");
+                PowerUpData powerUp = Get<LevelModel>().powerUpDataList.Single();
+                Assert.Equal(PowerUpState.OnBubble, powerUp.state);
+                BubbleData holder = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).Single(b => b != null && b.powerUp == powerUp);
+                Assert.Null(holder.hinge);
+                int grid = Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid);
+
+                Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> { holder.GridNodeData }, GridNodesExplosionReason.ObjectiveObstacleCleared));
+                play.Do("frames 2");
+                Assert.Equal(PowerUpState.Active, powerUp.state);
+                play.Do("wait " + (powerUp.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Empty(Get<LevelModel>().powerUpDataList);
+                Assert.True(Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid) < grid - 1);
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
 
         [Fact]
-        public void TutorialsOpenTheirPopupWithItsAnimationScene()
+        public void TheCauldronCatchesWhatFallsAndChargesTheCompanion()
         {
-            using (var play = Level(9)) {
-                string screen = play.Game.Screen();
-                Assert.Contains("GameplayTutorialPopup", screen);
-                Assert.Contains("GoldenHingeGameplayTutorialPopupAnimation", screen);
+            using (var play = Level(2)) {
+                int bubbles = 0, shards = 0;
+                Get<ICauldronsEngine>().BubbleCollectedSignal.AddListener(b => bubbles++);
+                Get<ICauldronsEngine>().ShardCollectedSignal.AddListener(s => shards++);
+                for (int i = 0; i < 8 && (bubbles == 0 || shards == 0); i++) {
+                    PlayToGoal(play, 1);
+                }
+                Assert.True(bubbles > 0 && shards > 0, $"caught {bubbles} bubbles, {shards} shards");
+                Assert.True(Get<CompanionModel>().collected > 0);
             }
         }
 
         [Fact]
-        public void ZDebug()
+        public void ObstaclesAndHelpers()
         {
-            int node = int.Parse(Environment.GetEnvironmentVariable("E10_NODE") ?? "2");
-            using (var play = Level(node)) {
-                string s = "";
+            using (var play = Level(7)) {
+                var nodes = Get<LevelModel>().gridNodeList;
+                var bubbles = nodes.Where(n => n.BubbleData != null).Select(n => n.BubbleData).ToList();
+                BubbleData At(int x, int y) => bubbles.Single(b => Bootstrap.bubblesEngine.hexGrid.ToGridPosition(Bootstrap.bubblesEngine.GetBubblePosition(b)).Equals(new IntVector2(x, y)));
+                Assert.Equal(new[] { HingeType.Normal, HingeType.Helicopter, HingeType.GoldenHelicopter }, bubbles.Where(b => b.hinge != null).Select(b => b.hinge.hingeType).Distinct().OrderBy(h => h));
+                GridNodeData iron = nodes.Single(n => n.IronBubbleData != null);
+                Assert.Contains(iron, At(2, 15).GridNodeData.ropeConnectedNodes);
+                Assert.Single(At(8, 16).turbines);
+                Assert.Single(At(7, 15).cloggedTurbines);
+                Assert.Single(At(4, 15).GridNodeData.attachedBalloons);
+                BubbleData clogging = At(7, 15), lifted = At(4, 15);
+                IronMagnetData magnet = Get<IronMagnetModel>().ironMagnets.Single();
+                Assert.Equal(IronMagnetState.On, magnet.state);
                 PlayToGoal(play, 1);
-                var c = Get<CompanionModel>();
-                s += $"after shot: collected {c.collected}\n";
-                var factory = Get<CommandFactory>();
-                var bubble = Get<GameplayStateModel>().onScreenBubbles[0];
-                while (c.unspawnedPowerUpsCount == 0) { factory.Get<CollectForCompanionCommand>().Execute(bubble); }
-                factory.Get<TrySpawningCompanionPowerUpsCommand>().Execute();
-                var list = Get<LevelModel>().powerUpDataList;
-                s += $"unspawned {c.unspawnedPowerUpsCount} powerUps {list.Count} {string.Join(",", list.Select(p => p.type + ":" + p.state))}\n";
+                Assert.Equal(IronMagnetState.Off, magnet.state);
+                PlayToGoal(play, 1);
+                Assert.Equal(IronMagnetState.On, magnet.state);
+                // removing the clogging bubble unclogs the turbine; the lifted bubble's going pops its balloon
+                Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new[] { clogging, lifted }.Where(b => b.state == BubbleState.Grid).Select(b => b.GridNodeData).ToList(), GridNodesExplosionReason.ObjectiveObstacleCleared));
                 play.Do("wait 2");
-                var on = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).FirstOrDefault(b => b != null && b.powerUp != null);
-                s += "on bubble " + (on == null ? "none" : on.color + " " + Bootstrap.bubblesEngine.GetBubblePosition(on)) + "\n";
-                if (on != null) {
-                    var p = Bootstrap.bubblesEngine.GetBubblePosition(on);
-                    Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> { on.GridNodeData }, GridNodesExplosionReason.ObjectiveObstacleCleared));
-                    for (int k = 0; k < 12; k++) { play.Do("wait 0.5"); s += $"t {k * 0.5}: {string.Join(",", list.Select(x => x.type + ":" + x.state + ":" + x.expirationTimer))} grid {Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid)}\n"; }
-                }
-                File.WriteAllText("/tmp/e10/debug.txt", s + play.Log + play.Game.Screen());
+                Assert.Empty(clogging.cloggedTurbines);
+                Assert.Empty(lifted.GridNodeData.attachedBalloons);
+                string screen = PlayToGoal(play, 25);
+                Assert.Contains("CeremonialYouWonRoot", screen);
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
+            }
+        }
+
+        [Fact]
+        public void InLevelTutorials()
+        {
+            using (var play = Level(9)) {
+                // level start: the golden hinge popup with its animation scene, and the aim-here overlay
+                string screen = play.Game.Screen();
+                Assert.Contains("GameplayTutorialPopupRoot/label \"Free the golden hinges to win.\"", screen);
+                Assert.Contains("GoldenHingeGameplayTutorialPopupAnimation", screen);
+                Assert.NotNull(UnityEngine.Object.FindObjectOfType<TutorialGoldenHingeSceneAnimator>());
+                Assert.Contains("Show Modal: GameplayTutorialAimHereRoot", play.Log.ToString());
+                play.Do("tap closeButton\nwait 2\ntap continueButton\nwait 2");
+                // the first shot finished: the bubble swap; the second: the remove-hinge boost unlocked with three boosts
+                PlayToGoal(play, 1);
+                Assert.Contains("Tutorial: OverlayBubbleSwap", play.Log.ToString());
+                play.Do("touch 4 -2.5\nrelease 4 -2.5\nwait 2");
+                PlayToGoal(play, 1);
+                Assert.Contains("Tutorial: PopupRemoveHingeBoost", play.Log.ToString());
+                Assert.Equal(3, Get<alsanor.spiritbubbles.application.UserDataModel>().inventory.removeHingeBoostAmount);
+                Assert.Contains("RemoveHingeBoostGameplayTutorialPopupAnimation", play.Game.Screen());
+                play.Do("tap closeButton\nwait 2");
+                Assert.Contains("Show root: HighlightAreaRoot", play.Log.ToString());
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
 
