@@ -44,11 +44,14 @@ namespace SpiritBubbles.Host
             MineCartObjectiveEngine mineCart = bootstrap.mineCartObjectiveEngine;
             mineCart.waypointPrefab = Prefab("waypointPrefab", TRIGGER + ",{'$type':'alsanor.spiritbubbles.gameplay.MineCartWaypointBehaviour','collider':'@'}");
             mineCart.mineCartPrefab = Prefab("mineCartPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.MineCartBehaviour'}");
-            // Elements job 3 (obstacles): an iron bubble is a grid node the magnets pull; spikes.
+            // Elements job 3 (obstacles): an iron bubble is a grid node the magnets pull.
             bootstrap.ironBubbleEngine.prefab = Prefab("ironPrefab", GRID_ELEMENT + ",{'$type':'alsanor.spiritbubbles.gameplay.IronMagnetInfluencedBehaviour','rigidBody2D':'@'}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.IronBubbleBehaviour','circleCollider':'@','rigidBody2D':'@','ironMagnetInfluencedBehaviour':'@'}").GetComponent<IronBubbleBehaviour>();
             SpikesEngine spikes = bootstrap.spikesEngine;
-            spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
+            // Elements job 3: round spikes and a round bouncer: solid discs that a shot meets (spikes burst it, a bouncer bounces it).
+            spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}", "", Tags.SPIKE);
+            bootstrap.bouncersEngine.prefabs.roundBouncerPrefab = Prefab("roundBouncerPrefab", "{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.BouncerBehaviour'}",
+                "", Tags.BOUNCER, LayerMask.NameToLayer(Layers.BOUNCERS)).GetComponent<BouncerBehaviour>();
             spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
             // Elements job 2 (power-ups): the cauldron along the bottom, under the cannon and above the sensor that removes what
             // falls, catches the falling bubbles and shards that charge the companion.

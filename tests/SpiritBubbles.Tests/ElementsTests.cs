@@ -16,8 +16,8 @@ namespace SpiritBubbles.Tests
     public class ElementsTests
     {
         /// <summary>Starts the game on a save (signed as the game signs it) whose progress opens the third tier of the node,
-        /// taps the node, its play button and the objective dialog's continue.</summary>
-        static Play Level(int node)
+        /// taps the node, its play button and (unless told not to) the objective dialog's continue.</summary>
+        static Play Level(int node, bool go = true)
         {
             string folder = Path.Combine(Path.GetTempPath(), "sb-elements-" + Guid.NewGuid().ToString("N"));
             var levels = string.Join(",", Enumerable.Range(1, node).Select(n => $"\"001-001-{n:D3}\":{{\"highestBeatenTier\":{(n < node ? 3 : 2)},\"highscore\":0}}"));
@@ -25,12 +25,16 @@ namespace SpiritBubbles.Tests
                 "{\"worldProgress\":{\"currentCity\":1,\"citiesUnlocked\":1},\"cityProgresses\":{\"1\":{\"levelsProgress\":{" + levels + "}}},"
                 + "\"tutorialsProgress\":{\"featuresUnlocked\":[\"TIERS\"],\"tutorialsCompleted\":[\"LAUNCH_LEVEL_FROM_MAP\",\"RESOURCE_COLLECTION\",\"CONSTRUCTION_SITES_AND_TIERS\"]}}", 4);
             var play = new Play(folder);
-            play.Do($"wait 5\ntap Node 001-001-{node:D3}/button\nwait 2\ntap playButton\nwait 8\ntap continueButton\nwait 2");
+            play.Do($"wait 5\ntap Node 001-001-{node:D3}/button\nwait 2\ntap playButton\nwait 8" + (go ? "\ntap continueButton\nwait 2" : ""));
             return play;
         }
 
         static GameplayContextBootstrap Bootstrap => UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>();
         static T Get<T>() => Bootstrap.context.injectionBinder.GetInstance<T>();
+
+        static IEnumerable<BubbleData> GridBubbles() => Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).Where(b => b != null && b.state == BubbleState.Grid);
+        static Vector3 At(BubbleData b) => Bootstrap.bubblesEngine.GetBubblePosition(b);
+        static string Shoot(Play play, Vector3 target, float wait = 3) => play.Do(FormattableString.Invariant($"shoot {target.x:0.00} {target.y:0.00}\nwait {wait}"));
 
         /// <summary>Shoots, as a player would, at the lowest grid bubble of the loaded colour (else the lowest), until the
         /// objective is reached or the shots given are spent; returns the screen.</summary>
@@ -38,13 +42,11 @@ namespace SpiritBubbles.Tests
         {
             for (int i = 0; i < shots && Bootstrap != null && Get<ObjectivesModel>().progress < Get<ObjectivesModel>().goal && Get<CannonModel>().CurrentBubble != null; i++) {
                 BubbleColor color = Get<CannonModel>().CurrentBubble.color;
-                var grid = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).Where(b => b != null && b.state == BubbleState.Grid)
-                    .Select(b => (b, p: Bootstrap.bubblesEngine.GetBubblePosition(b))).OrderBy(t => t.p.y).ThenBy(t => Math.Abs(t.p.x - 5.5f)).ToList();
+                var grid = GridBubbles().OrderBy(b => At(b).y).ThenBy(b => Math.Abs(At(b).x - 5.5f)).ToList();
                 if (grid.Count == 0) {
                     break;
                 }
-                var target = grid.Where(t => t.b.color == color).Concat(grid).First().p;
-                play.Do(FormattableString.Invariant($"shoot {target.x:0.00} {target.y:0.00}\nwait 3"));
+                Shoot(play, At(grid.Where(b => b.color == color).Concat(grid).First()));
             }
             return play.Do("wait 2");
         }
@@ -122,12 +124,12 @@ namespace SpiritBubbles.Tests
         }
 
         /// <summary>The level's logic: at the start the cannon rule is overwritten, the power-up attractor and the story
-        /// elements are switched on (the input blocked until the late start); the first shot switches the story elements off;
-        /// the logic node switches the attractor off once the shot has finished and its grid group is gone.</summary>
+        /// elements are switched on, the input blocked until the late start (after the objective dialog). The first shot pops
+        /// the left grid group: the funnel step is tracked, the overwrite ends with the group, the story elements with the shot.</summary>
         [Fact]
         public void LevelLogic()
         {
-            using (var play = Level(8)) {
+            using (var play = Level(8, go: false)) {
                 var logic = Get<LogicModel>();
                 Assert.Equal(3, logic.triggers.Count);
                 Assert.Equal(2, logic.gridGroups.Single().GridNodes.Count);
@@ -135,23 +137,58 @@ namespace SpiritBubbles.Tests
                 Assert.Equal(2, logic.powerUpAttractorSwitches[0].GetAttractingGridNodes().Count);
                 var story = Bootstrap.gameplayStoryElementEngine.GetComponentsInChildren<GameplayStoryElementBehaviour>(true);
                 Assert.Equal(3, story.Count(e => e.gameObject.activeSelf));
-                PlayToGoal(play, 1);
+                int heard = 0;
+                Get<IGameplayInputEngine>().DragSignal.AddListener((p, s) => heard++);
+                Get<IGameplayInputEngine>().TapSignal.AddListener(p => heard++);
+                play.Do("shoot 2 12\nwait 1");
+                Assert.Equal(0, heard);   // the input engine refused the finger
+                play.Do("tap continueButton\nwait 2");
+                int events = Alsanor.Tracking.Tracking.Events.Count;
+                string screen = Shoot(play, At(logic.gridGroups[0].GridNodes[0].BubbleData));
+                Assert.True(heard > 0);
+                Assert.Contains(Alsanor.Tracking.Tracking.Events.Skip(events), e => e.Key == "funnel" && e.Value.ContainsValue("level1_first_shot"));
+                Assert.Equal(new float[] { 1, 1, 1, 0, 0 }, Get<CannonModel>().CurrentCannonRule.config.spawningProbabilities);
                 Assert.Equal(0, story.Count(e => e.gameObject.activeSelf));
-                Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(logic.gridGroups[0].GridNodes.ToList(), GridNodesExplosionReason.ObjectiveObstacleCleared));
-                play.Do("wait 2");
-                Assert.Empty(logic.powerUpAttractorSwitches[0].GetAttractingGridNodes());
+                Assert.Contains("CeremonialYouWonRoot", screen);   // the group held the golden hinge
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
 
-        /// <summary>A shot's dropped bubbles fall into the cauldron and charge the companion; the charge is completed as the
+        /// <summary>The bomb from play: a shot pops the red column that alone holds the mass beside it; what falls into the
+        /// cauldron charges the companion, which spawns its bomb on a bubble the filters chose (no hinge, beside a hinged one of
+        /// another colour); a shot popping that bubble launches the bomb, which blasts the hinged bubbles no match reaches.</summary>
+        [Fact]
+        public void ABombChargedByPlayIsLaunchedByAShot()
+        {
+            using (var play = Level(4)) {
+                Assert.Equal(PowerUpType.Bomb, Get<CompanionModel>().powerUpType);
+                int bubbles = 0, shards = 0;
+                Get<ICauldronsEngine>().BubbleCollectedSignal.AddListener(b => bubbles++);
+                Get<ICauldronsEngine>().ShardCollectedSignal.AddListener(s => shards++);
+                Shoot(play, At(GridBubbles().OrderBy(b => At(b).y).First()), 5);
+                Assert.True(bubbles >= 17 && shards > 0, $"caught {bubbles} bubbles, {shards} shards");
+                PowerUpData bomb = Get<LevelModel>().powerUpDataList.Single();
+                Assert.Equal(PowerUpState.OnBubble, bomb.state);
+                BubbleData holder = GridBubbles().Single(b => b.powerUp == bomb);
+                Assert.Null(holder.hinge);
+                Assert.Contains(holder.GridNodeData.adjacentNodes, n => n.BubbleData?.hinge != null && n.BubbleData.color != holder.color);
+                var hinged = GridBubbles().Where(b => b.hinge != null).ToList();
+                Shoot(play, At(holder), 0.5f);
+                Assert.Equal(PowerUpState.Active, bomb.state);
+                play.Do("wait " + (bomb.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                Assert.Empty(Get<LevelModel>().powerUpDataList);
+                Assert.Contains(hinged, b => b.state != BubbleState.Grid);
+                Assert.DoesNotContain("[exception]", play.Log.ToString());
+            }
+        }
+
+        /// <summary>The other power-ups (their levels too small to charge the companion by play): the charge completed as the
         /// companion controller does on each catch; the power-up lands on a bubble the filters chose; exploding that bubble
         /// launches it: it acts on the grid and is gone once its time has run out.</summary>
         [Theory]
-        [InlineData(2, PowerUpType.Bomb)]
+        [InlineData(2, PowerUpType.JumpingBomb)]
         [InlineData(3, PowerUpType.Firecracker)]
-        [InlineData(4, PowerUpType.FireBomb)]
-        [InlineData(5, PowerUpType.JumpingBomb)]
+        [InlineData(5, PowerUpType.FireBomb)]
         public void PowerUps(int node, PowerUpType type)
         {
             using (var play = Level(node)) {
@@ -166,33 +203,50 @@ namespace SpiritBubbles.Tests
                 play.Do("wait 1");
                 PowerUpData powerUp = Get<LevelModel>().powerUpDataList.Single();
                 Assert.Equal(PowerUpState.OnBubble, powerUp.state);
-                BubbleData holder = Get<LevelModel>().gridNodeList.Select(n => n.BubbleData).Single(b => b != null && b.powerUp == powerUp);
+                BubbleData holder = GridBubbles().Single(b => b.powerUp == powerUp);
                 Assert.Null(holder.hinge);
-                int grid = Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid);
-
+                int grid = GridBubbles().Count();
                 Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> { holder.GridNodeData }, GridNodesExplosionReason.ObjectiveObstacleCleared));
                 play.Do("frames 2");
                 Assert.Equal(PowerUpState.Active, powerUp.state);
                 play.Do("wait " + (powerUp.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Empty(Get<LevelModel>().powerUpDataList);
-                Assert.True(Get<LevelModel>().gridNodeList.Count(n => n.BubbleData != null && n.BubbleData.state == BubbleState.Grid) < grid - 1);
+                Assert.True(GridBubbles().Count() < grid - 1);
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
 
+        /// <summary>A shot aimed at the round bouncer's left side meets it and bounces off up-left; one aimed at the
+        /// round spikes bursts there (the spike rule), joining nothing.</summary>
         [Fact]
-        public void TheCauldronCatchesWhatFallsAndChargesTheCompanion()
+        public void AShotBouncesOffABouncerAndBurstsOnSpikes()
         {
-            using (var play = Level(2)) {
-                int bubbles = 0, shards = 0;
-                Get<ICauldronsEngine>().BubbleCollectedSignal.AddListener(b => bubbles++);
-                Get<ICauldronsEngine>().ShardCollectedSignal.AddListener(s => shards++);
-                for (int i = 0; i < 8 && (bubbles == 0 || shards == 0); i++) {
-                    PlayToGoal(play, 1);
-                }
-                Assert.True(bubbles > 0 && shards > 0, $"caught {bubbles} bubbles, {shards} shards");
-                Assert.True(Get<CompanionModel>().collected > 0);
+            using (var play = Level(7)) {
+                Vector3 hit = default;
+                Get<IBubblesEngine>().BubbleObstacleCollidesSignal.AddListener((b, t) => hit = hit == default ? At(b) : hit);
+                Vector3 bounced = Fly(play, new Vector3(8.5f, 6));
+                Assert.True(Vector3.Distance(hit, new Vector3(9.5f, 6)) < 1.1f, "hit at " + hit);
+                Assert.True(bounced.x < hit.x - 1 && bounced.y > hit.y + 2, "bounced to " + bounced);   // came up-right, left up-left
+                int grid = GridBubbles().Count();
+                Vector3 end = Fly(play, new Vector3(1, 9));
+                Assert.True(Vector3.Distance(end, new Vector3(1, 9)) < 1.2f, "ended at " + end);
+                Assert.Equal(BubbleState.Destroyed, Get<GameplayStateModel>().lastShotBubble.state);
+                Assert.Equal(grid, GridBubbles().Count());
             }
+        }
+
+        /// <summary>Shoots and runs the frames while the shot flies; returns where its flight ended.</summary>
+        static Vector3 Fly(Play play, Vector3 target)
+        {
+            Shoot(play, target, 0.05f);
+            BubbleData shot = Get<GameplayStateModel>().lastShotBubble;
+            Transform body = ((alsanor.spiritbubbles.foundation.IBehaviourData<BubbleBehaviour>)shot).Behaviour.transform;
+            for (int f = 0; f < 300 && shot.state == BubbleState.Shot; f++) {
+                play.Game.Run(new StringReader("frames 1"));
+            }
+            Vector3 end = body.position;
+            play.Do("wait 2");
+            return end;
         }
 
         [Fact]
