@@ -52,6 +52,10 @@ namespace SpiritBubbles.Host
             spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}", "", Tags.SPIKE);
             bootstrap.bouncersEngine.prefabs.roundBouncerPrefab = Prefab("roundBouncerPrefab", "{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.BouncerBehaviour'}",
                 "", Tags.BOUNCER, LayerMask.NameToLayer(Layers.BOUNCERS)).GetComponent<BouncerBehaviour>();
+            // Elements job 3: a string bouncer: the thin box that the connection scales from its first pin to the second (size 1
+            // along its length, starting at the pin), meeting shots as the round bouncer does.
+            bootstrap.bouncersEngine.prefabs.stringBouncerConnectionPrefab = Prefab("stringBouncerConnectionPrefab", "{'$type':'UnityEngine.BoxCollider2D','size':{'x':0.2,'y':1},'offset':{'x':0,'y':0.5}}"
+                + ",{'$type':'alsanor.spiritbubbles.gameplay.StringBouncerConnectionBehaviour','boxCollider':'@'}", "", Tags.BOUNCER, LayerMask.NameToLayer(Layers.BOUNCERS)).GetComponent<StringBouncerConnectionBehaviour>();
             spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
             // Elements job 2 (power-ups): the cauldron along the bottom, under the cannon and above the sensor that removes what
             // falls, catches the falling bubbles and shards that charge the companion.

@@ -154,70 +154,45 @@ namespace SpiritBubbles.Tests
             }
         }
 
-        /// <summary>The bomb from play: a shot pops the red column that alone holds the mass beside it; what falls into the
-        /// cauldron charges the companion, which spawns its bomb on a bubble the filters chose (no hinge, beside a hinged one of
-        /// another colour); a shot popping that bubble launches the bomb, which blasts the hinged bubbles no match reaches.</summary>
-        [Fact]
-        public void ABombChargedByPlayIsLaunchedByAShot()
+        /// <summary>Each power-up from play: a shot pops the red column that alone holds the mass beside it; what falls into
+        /// the cauldron charges the companion, which spawns its power-up on a bubble the filters chose (the bomb: no hinge, beside
+        /// a hinged one of another colour; elsewhere the red pair the level's attractor offers, the cannon loading red until it
+        /// goes); a shot popping that bubble launches the power-up, which acts on the grid and is gone once its time has run out.</summary>
+        [Theory]
+        [InlineData(2, PowerUpType.FireBomb)]
+        [InlineData(3, PowerUpType.JumpingBomb)]
+        [InlineData(4, PowerUpType.Bomb)]
+        [InlineData(6, PowerUpType.Firecracker)]
+        public void APowerUpChargedByPlayIsLaunchedByAShot(int node, PowerUpType type)
         {
-            using (var play = Level(4)) {
-                Assert.Equal(PowerUpType.Bomb, Get<CompanionModel>().powerUpType);
+            using (var play = Level(node)) {
+                Assert.Equal(type, Get<CompanionModel>().powerUpType);
                 int bubbles = 0, shards = 0;
                 Get<ICauldronsEngine>().BubbleCollectedSignal.AddListener(b => bubbles++);
                 Get<ICauldronsEngine>().ShardCollectedSignal.AddListener(s => shards++);
                 Shoot(play, At(GridBubbles().OrderBy(b => At(b).y).First()), 5);
                 Assert.True(bubbles >= 17 && shards > 0, $"caught {bubbles} bubbles, {shards} shards");
-                PowerUpData bomb = Get<LevelModel>().powerUpDataList.Single();
-                Assert.Equal(PowerUpState.OnBubble, bomb.state);
-                BubbleData holder = GridBubbles().Single(b => b.powerUp == bomb);
-                Assert.Null(holder.hinge);
-                Assert.Contains(holder.GridNodeData.adjacentNodes, n => n.BubbleData?.hinge != null && n.BubbleData.color != holder.color);
-                var hinged = GridBubbles().Where(b => b.hinge != null).ToList();
-                Shoot(play, At(holder), 0.5f);
-                Assert.Equal(PowerUpState.Active, bomb.state);
-                play.Do("wait " + (bomb.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                Assert.Empty(Get<LevelModel>().powerUpDataList);
-                Assert.Contains(hinged, b => b.state != BubbleState.Grid);
-                Assert.DoesNotContain("[exception]", play.Log.ToString());
-            }
-        }
-
-        /// <summary>The other power-ups (their levels too small to charge the companion by play): the charge completed as the
-        /// companion controller does on each catch; the power-up lands on a bubble the filters chose; exploding that bubble
-        /// launches it: it acts on the grid and is gone once its time has run out.</summary>
-        [Theory]
-        [InlineData(2, PowerUpType.JumpingBomb)]
-        [InlineData(3, PowerUpType.Firecracker)]
-        [InlineData(5, PowerUpType.FireBomb)]
-        public void PowerUps(int node, PowerUpType type)
-        {
-            using (var play = Level(node)) {
-                var companion = Get<CompanionModel>();
-                Assert.Equal(type, companion.powerUpType);
-                var factory = Get<CommandFactory>();
-                BubbleData collected = Get<GameplayStateModel>().onScreenBubbles[0];
-                while (Get<LevelModel>().powerUpDataList.Count == 0) {
-                    factory.Get<CollectForCompanionCommand>().Execute(collected);
-                    factory.Get<TrySpawningCompanionPowerUpsCommand>().Execute();
-                }
-                play.Do("wait 1");
                 PowerUpData powerUp = Get<LevelModel>().powerUpDataList.Single();
                 Assert.Equal(PowerUpState.OnBubble, powerUp.state);
                 BubbleData holder = GridBubbles().Single(b => b.powerUp == powerUp);
                 Assert.Null(holder.hinge);
-                int grid = GridBubbles().Count();
-                Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new List<GridNodeData> { holder.GridNodeData }, GridNodesExplosionReason.ObjectiveObstacleCleared));
-                play.Do("frames 2");
+                if (type == PowerUpType.Bomb) {
+                    Assert.Contains(holder.GridNodeData.adjacentNodes, n => n.BubbleData?.hinge != null && n.BubbleData.color != holder.color);
+                }
+                var hinged = GridBubbles().Where(b => b.hinge != null).ToList();
+                Shoot(play, At(holder), 0.5f);
                 Assert.Equal(PowerUpState.Active, powerUp.state);
+                int grid = GridBubbles().Count();
                 play.Do("wait " + (powerUp.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Empty(Get<LevelModel>().powerUpDataList);
-                Assert.True(GridBubbles().Count() < grid - 1);
+                // it acted on the grid: the bomb at once on the hinged bubbles no match reaches, the others after their launch
+                Assert.True(type == PowerUpType.Bomb ? hinged.Any(b => b.state != BubbleState.Grid) : GridBubbles().Count() < grid);
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
 
-        /// <summary>A shot aimed at the round bouncer's left side meets it and bounces off up-left; one aimed at the
-        /// round spikes bursts there (the spike rule), joining nothing.</summary>
+        /// <summary>A shot aimed at the round bouncer's left side meets it and bounces off up-left; one aimed at the round spikes
+        /// bursts there (the spike rule), joining nothing.</summary>
         [Fact]
         public void AShotBouncesOffABouncerAndBurstsOnSpikes()
         {
@@ -232,6 +207,20 @@ namespace SpiritBubbles.Tests
                 Assert.True(Vector3.Distance(end, new Vector3(1, 9)) < 1.2f, "ended at " + end);
                 Assert.Equal(BubbleState.Destroyed, Get<GameplayStateModel>().lastShotBubble.state);
                 Assert.Equal(grid, GridBubbles().Count());
+            }
+        }
+
+        /// <summary>A shot aimed up-right at the string stretched between the pins at (8, 2) and (10, 2) (its box turned along
+        /// them) meets it from below and comes back down.</summary>
+        [Fact]
+        public void AShotBouncesOffAStringBouncer()
+        {
+            using (var play = Level(7)) {
+                var hits = new List<Vector3>();
+                Get<IBubblesEngine>().BubbleObstacleCollidesSignal.AddListener((b, t) => hits.Add(At(b)));
+                Vector3 back = Fly(play, new Vector3(9, 2));
+                Assert.True(hits.Count > 0 && hits[0].x > 8 && hits[0].x < 10 && Math.Abs(hits[0].y - 1.4f) < 0.2f, "hit at " + string.Join(" ", hits));
+                Assert.True(back.y < hits[0].y - 2, "went to " + back);
             }
         }
 

@@ -32,7 +32,8 @@ namespace UnityEngine
         }
         public static bool GetIgnoreLayerCollision(int a, int b) => (matrix[a] & (1 << b)) == 0;
 
-        // ---- shapes: circles and axis-aligned boxes in world space (polygons are boxes of their bounds; rotation ignored)
+        // ---- shapes: circles and axis-aligned boxes in world space (polygons are boxes of their bounds; a box turned about z
+        // is the axis-aligned box around it: exact at right angles)
         internal struct Shape
         {
             public bool circle; public float x, y, r, hx, hy;
@@ -47,8 +48,9 @@ namespace UnityEngine
         internal static Shape ShapeOf(Collider2D c)
         {
             var t = c.transform; Vector3 p = t.position, sc = t.lossyScale; Vector2 o = c.offset;
-            float ax = Math.Abs(sc.x), ay = Math.Abs(sc.y);
-            var s = new Shape { x = p.x + o.x * sc.x, y = p.y + o.y * sc.y };
+            float ax = Math.Abs(sc.x), ay = Math.Abs(sc.y), a = t.eulerAngles.z * MathF.PI / 180, cos = MathF.Cos(a), sin = MathF.Sin(a);
+            float ox = o.x * sc.x, oy = o.y * sc.y;
+            var s = new Shape { x = p.x + cos * ox - sin * oy, y = p.y + sin * ox + cos * oy };
             switch (c)
             {
                 case CircleCollider2D cc: s.circle = true; s.r = cc.radius * Math.Max(ax, ay); break;
@@ -59,6 +61,7 @@ namespace UnityEngine
                     if (x0 > x1) x0 = x1 = y0 = y1 = 0;
                     s.x += (x0 + x1) / 2 * sc.x; s.y += (y0 + y1) / 2 * sc.y; s.hx = (x1 - x0) * ax / 2; s.hy = (y1 - y0) * ay / 2; break;
             }
+            if (!s.circle && sin != 0) { float hx = s.hx; s.hx = Math.Abs(cos) * hx + Math.Abs(sin) * s.hy; s.hy = Math.Abs(sin) * hx + Math.Abs(cos) * s.hy; }
             return s;
         }
 
