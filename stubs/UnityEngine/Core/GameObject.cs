@@ -100,18 +100,29 @@ namespace UnityEngine
             foreach (var c in _comps.ToList())
             {
                 if (c._destroyed || !(c is MonoBehaviour)) continue;
-                for (var t = c.GetType(); t != null && t != typeof(MonoBehaviour); t = t.BaseType)
-                {
-                    var m = t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
-                        .FirstOrDefault(x => x.Name == methodName && (x.GetParameters().Length == 0 || x.GetParameters().Length == 1 && (value == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(value))));
-                    if (m == null) continue;
-                    found = true;
-                    try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
-                    catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
-                    break;
-                }
+                var m = Receivers(c.GetType(), methodName).FirstOrDefault(x => x.GetParameters().Length == 0 || value == null || x.GetParameters()[0].ParameterType.IsInstanceOfType(value));
+                if (m == null) continue;
+                found = true;
+                try { m.Invoke(c, m.GetParameters().Length == 0 ? null : new[] { value }); }
+                catch (TargetInvocationException e) { Debug.LogException(e.InnerException ?? e); }
             }
             if (!found && options == SendMessageOptions.RequireReceiver) Debug.LogError($"SendMessage {methodName} has no receiver!");
+        }
+
+        static readonly Dictionary<(Type, string), MethodInfo[]> _receivers = new Dictionary<(Type, string), MethodInfo[]>();
+
+        /// <summary>The methods named so, with no or one parameter, of a MonoBehaviour type: the most derived first.</summary>
+        static MethodInfo[] Receivers(Type type, string methodName)
+        {
+            if (!_receivers.TryGetValue((type, methodName), out var found))
+            {
+                var list = new List<MethodInfo>();
+                for (var t = type; t != null && t != typeof(MonoBehaviour); t = t.BaseType)
+                    list.AddRange(t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly)
+                        .Where(x => x.Name == methodName && x.GetParameters().Length <= 1));
+                _receivers[(type, methodName)] = found = list.ToArray();
+            }
+            return found;
         }
     }
 

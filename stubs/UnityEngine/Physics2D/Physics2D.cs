@@ -193,7 +193,6 @@ namespace UnityEngine
         {
             float dt = Time.fixedDeltaTime;
             ignored.RemoveWhere(p => p.a == null || p.b == null);
-            hasReceiver.Clear();
             var movers = new List<Rigidbody2D>(); moving.Clear();
             float fastest = 0;
             foreach (var rb in Object.FindObjectsOfType<Rigidbody2D>())
@@ -284,22 +283,7 @@ namespace UnityEngine
         }
         static void Send(GameObject g, string message, object arg)
         {
-            if (g == null || !g.activeInHierarchy) return;
-            if (!hasReceiver.TryGetValue((g, message), out var has))
-            {
-                foreach (var m in g.GetComponents<MonoBehaviour>()) has |= Receives(m.GetType(), message);
-                hasReceiver[(g, message)] = has;
-            }
-            if (has) g.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
-        }
-        // Only to skip the core's SendMessage when nothing on the object could receive (most contacts): per type, and per object within a step.
-        static readonly Dictionary<(Type, string), bool> receivers = new Dictionary<(Type, string), bool>();
-        static readonly Dictionary<(GameObject, string), bool> hasReceiver = new Dictionary<(GameObject, string), bool>();
-        static bool Receives(Type t, string message)
-        {
-            if (!receivers.TryGetValue((t, message), out var r))
-                receivers[(t, message)] = r = t != typeof(MonoBehaviour) && t != null && (t.GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly).Any(m => m.Name == message) || Receives(t.BaseType, message));
-            return r;
+            if (g != null && g.activeInHierarchy) g.SendMessage(message, arg, SendMessageOptions.DontRequireReceiver);
         }
     }
 }
