@@ -23,6 +23,7 @@ namespace SpiritBubbles.Host
         };
 
         static readonly Assembly GameAssembly = typeof(alsanor.spiritbubbles.gameplay.ObjectivesModel).Assembly;
+        static readonly Type[] GameBehaviours = GameAssembly.GetTypes().Where(t => typeof(MonoBehaviour).IsAssignableFrom(t)).ToArray();
 
         readonly TextWriter _out;
 
@@ -92,7 +93,7 @@ namespace SpiritBubbles.Host
 
         internal static Type GameType(string name)
         {
-            return GameAssembly.GetTypes().FirstOrDefault(t => t.Name == name && typeof(MonoBehaviour).IsAssignableFrom(t));
+            return GameBehaviours.FirstOrDefault(t => t.Name == name);
         }
 
         public void RunFrames(int count)

@@ -192,7 +192,7 @@ namespace SpiritBubbles.Host
         /// <summary>A prefab of the subclass a pool of a base class spawns (a filled asset, not in the scene).</summary>
         static T Prefab<T>(Component blank) where T : Component
         {
-            return UnityEngine.StandIn.EngineLoop.Placeholder<T>("prefab", blank.gameObject);
+            return Blank<T>("prefab", blank);
         }
     }
 }
