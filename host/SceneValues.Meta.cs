@@ -24,6 +24,10 @@ namespace SpiritBubbles.Host
                 // Shops (boost packs): the item template sits in the dialog's list, where Setup puts its copies.
                 dialog.shopItemPrefab = Blank<BoostShopItem>("shopItem", Blank<RectTransform>("items", dialog));
             }
+            foreach (CoinsShopTab tab in root.GetComponentsInChildren<CoinsShopTab>(true)) {
+                // Shops (a bought coins pack): the coins tab counts the coins up on its shop's coins label.
+                tab.buyCoinsButton.coinsLabel = tab.GetComponentInParent<BaseShopRoot>().coinsLabel;
+            }
             foreach (TabsPanel panel in root.GetComponentsInChildren<TabsPanel>(true)) {
                 // Shops: the tabbed shop's three tabs (coins first, as TabsPanel.coinShopTab says), coins shown at the start.
                 TabbedShopRoot shop = panel.GetComponentInParent<TabbedShopRoot>();

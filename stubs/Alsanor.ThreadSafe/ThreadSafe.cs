@@ -1,4 +1,4 @@
-// Stand-in for Alsanor.ThreadSafe: Time (a clock tests may replace), Unity3D (Init on the main thread, Paths
+// Stand-in for Alsanor.ThreadSafe: Time (the system's UTC clock), Unity3D (Init on the main thread, Paths
 // readable from any thread) and Async (work run synchronously, on the main thread's frame loop when asked).
 using System;
 using System.Collections.Concurrent;
@@ -9,9 +9,7 @@ namespace Alsanor.ThreadSafe
 {
     public static class Time
     {
-        /// <summary>Replaces the clock when set (tests); otherwise the system's UTC time.</summary>
-        public static Func<DateTime> Now;
-        public static DateTime UtcNow() => Now != null ? Now().ToUniversalTime() : DateTime.UtcNow;
+        public static DateTime UtcNow() => DateTime.UtcNow;
         public static int EpochTime() => (int)(UtcNow() - new DateTime(1970, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
     }
 

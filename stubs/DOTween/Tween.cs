@@ -341,6 +341,7 @@ namespace DG.Tweening
 
 namespace DG.Tweening.Core.Enums
 {
-    // Imported by the game's tutorial speech files; none of its types are used.
-    public enum UpdateMode { Update, Goto, IgnoreOnUpdate }
+    // Imported by the game's tutorial speech files; none of its types are used, but C# has a namespace only while a type
+    // is in it, so it holds this one, empty.
+    enum UpdateMode { }
 }

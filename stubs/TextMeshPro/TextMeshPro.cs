@@ -30,7 +30,8 @@ namespace TMPro
         public const int PageLength = 150;
         [SerializeField] string m_text = "";
         TMP_TextInfo info;
-        public TMP_FontAsset font;
+        static readonly TMP_FontAsset BlankFont = ScriptableObject.CreateInstance<TMP_FontAsset>();
+        public TMP_FontAsset font = BlankFont; // a scene's texts each have a font
         public Material fontMaterial;
         public int maxVisibleCharacters = 99999;
 

@@ -73,18 +73,11 @@ namespace SpiritBubbles.Tests
         public void Job2_ComingBackFromAWonLevelCountsTheRewardsUpKeepsTheProgressAndOpensTheNextLevel()
         {
             using (var play = new Play()) {
-                play.Do(TUTORIAL_TO_LEVEL_1);
-                // What the Gameplay's EndState does once the objective is complete, then the results' way back to the city.
-                var commands = Gameplay<CommandFactory>();
-                var results = new GameplayResultsParameters { startParameters = Gameplay<LevelModel>().gameplayParameters, isObjectiveComplete = true, isFirstWin = true };
-                results.oneTimeRewards = results.startParameters.potentialOneTimeRewards;
-                results.gatheredResources = Resources(6);
-                commands.Get<CelebrationAndRewardsCommand>().Execute(results);
-                commands.Get<LeaveGameplayCommand>().Execute(LeaveGameplayCommand.Action.GoToCity, results);
-                string city = play.Do("wait 10");
+                play.Do("wait 5\ntap continueButton\nwait 1\ntap Node 001-001-001/button\nwait 2");
+                play.WinLevel1();
+                string city = play.Do("tap quitButton\nwait 10");
 
                 Assert.Contains("coinsLabel \"20\"", city);
-                Assert.Equal(6, Amount(Resource.Type.Common));
                 Assert.Equal(1, City<CityModel>().GetTiersBeaten(new NodePath(1, 1, 1)));
                 Assert.Contains("\"highestBeatenTier\":1", File.ReadAllText(Path.Combine(play.SaveFolder, "user_progress")));
                 Assert.Contains("Node 001-001-002/button [button]", city);

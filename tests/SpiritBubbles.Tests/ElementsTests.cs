@@ -338,16 +338,18 @@ namespace SpiritBubbles.Tests
         }
 
         [Fact]
-        public void ATriggerFiresOnceAndAgainOnlyWhenItsReceiverRearmsIt()
+        public void ATriggerFiresOnlyOnceItsReceiverArmsItAndThenDisarms()
         {
             var lines = new LogicLineDeserializer(Logic((1, new[] { 10 }), (2, new[] { 11 })));
             var trigger = new LogicTriggerBlock();
             trigger.Setup(new LogicTriggerConfig { triggerType = LogicTriggerType.ShotFinished, senderRef = 1, receiverRef = 11 }, lines);
-            Assert.False(trigger.IsActive);
+            LogicReceiver output = lines.ResolveReceiverLines(10);
+            trigger.Trigger();
+            Assert.False(output.WasTriggered());
             lines.ResolveSenderLines(2).Trigger();
             Assert.True(trigger.IsActive);
             trigger.Trigger();
-            Assert.True(lines.ResolveReceiverLines(10).WasTriggered() || lines.LogicLines[0].IsTriggered());
+            Assert.True(output.WasTriggered());
             Assert.False(trigger.IsActive);
         }
 

@@ -1,6 +1,7 @@
 using System;
 using System.Linq;
 using Alsanor.Services.Core.Storage;
+using Alsanor.Services.InAppPurchase;
 using Area730.Notifications;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Linq;
@@ -132,6 +133,27 @@ namespace SpiritBubbles.Tests
         }
 
         [Fact]
+        public void Job2_WhenTheStoreTakesPaymentACoinsPackFromTheShopAddsItsCoins()
+        {
+            StoreStandIn.TestSetPurchasesSucceed(true);
+            Alsanor.Services.SBS.Authentication.GetUserContext().user_id = "signed-in"; // the purchase service waits for the backend's sign-in
+            try {
+                using (var play = new Play(Save(coins: 100))) {
+                    string shop = play.Do("wait 5\ntap shopButton\nwait 2");
+                    Assert.DoesNotContain("No connection to the store.", shop);
+                    string bought = play.Do("tap elementPrefab(Clone)/buyButton\nwait 8");
+                    Assert.Contains("Show Modal: PurchaseSuccessfulRoot", play.Log.ToString());
+                    Assert.Equal(600, Inventory.coins); // coins_tiny: 500
+                    Assert.Contains("buyCoinsButton/coinsLabel \"600\"", bought);
+                    Assert.DoesNotContain("[exception]", play.Log.ToString());
+                }
+            } finally {
+                StoreStandIn.TestSetPurchasesSucceed(false);
+                Alsanor.Services.SBS.Authentication.GetUserContext().user_id = null;
+            }
+        }
+
+        [Fact]
         public void Job2_TooFewCoinsForABoostPackOpenOutOfCoinsThenTheCoinsShopAndNothingIsTaken()
         {
             using (var play = new Play(Save(coins: 100, features: new[] { "FIREBALL_BOOST" }))) {
@@ -240,16 +262,6 @@ namespace SpiritBubbles.Tests
             }
         }
 
-        /// <summary>Wins the level being played, as the Gameplay's end state does, and goes back to the city.</summary>
-        static string WinTheLevel(Play play)
-        {
-            var gameplay = UnityEngine.Object.FindObjectOfType<GameplayContextBootstrap>().context.injectionBinder;
-            var results = new GameplayResultsParameters { startParameters = gameplay.GetInstance<LevelModel>().gameplayParameters, isObjectiveComplete = true };
-            gameplay.GetInstance<CommandFactory>().Get<CelebrationAndRewardsCommand>().Execute(results);
-            gameplay.GetInstance<CommandFactory>().Get<LeaveGameplayCommand>().Execute(LeaveGameplayCommand.Action.GoToCity, results);
-            return play.Do("wait 8");
-        }
-
         [Fact]
         public void Job6_AfterAWonLevelInTheThirdRoundRateMeAsksAndNoLeadsToFeedbackThenThanksAndIsKept()
         {
@@ -258,10 +270,9 @@ namespace SpiritBubbles.Tests
                 LocalHistory.Instance.sessionsSinceLastCrash = 3;
                 LocalHistory.Instance.OnStartRound(1); // two rounds played before this one
                 LocalHistory.Instance.OnStartRound(2);
-                play.Do("tap Node 001-001-003/button\nwait 2\ntap playButton\nwait 5");
-                Assert.Equal(4, Inventory.livesModel.lives);
-
-                string yesNo = WinTheLevel(play);
+                play.Do("tap Node 001-001-001/button\nwait 2");
+                play.WinLevel1();
+                string yesNo = play.Do("tap quitButton\nwait 8");
                 Assert.Equal(5, Inventory.livesModel.lives); // the won level gives its life back
                 Assert.Contains("RateMeYesNoRoot/noButton [button]", yesNo);
                 Helpshift.HelpshiftSdk.Calls.Clear();

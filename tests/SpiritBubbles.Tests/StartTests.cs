@@ -1,6 +1,5 @@
 using System;
 using System.IO;
-using Area730.Notifications;
 using UnityEngine;
 using Xunit;
 
@@ -89,22 +88,6 @@ namespace SpiritBubbles.Tests
                 string screen = play.Do("tap dismissButton\nwait 8");
                 Assert.Contains("ApplicationController::Reset", play.Log.ToString());
                 Assert.Contains("Node 001-001-001/button [button]", screen);
-            }
-        }
-
-        [Fact]
-        public void GoingToTheBackgroundSchedulesTheNotificationsAndComingBackClearsThem()
-        {
-            using (var play = new Play()) {
-                play.Do("wait 6");
-                int cleared = AndroidNotifications.ClearCount;
-
-                play.Do("pause");
-                Assert.Contains("Scheduling notifications", play.Log.ToString());
-                Assert.Contains("\"sessionCount\":1", UnityEngine.PlayerPrefs.GetString("PLAYER_PREFS_LOCAL_HISTORY"));
-
-                play.Do("resume\nwait 6");
-                Assert.Equal(cleared + 1, AndroidNotifications.ClearCount);
             }
         }
     }

@@ -56,7 +56,6 @@ namespace UnityEngine
             if (!Directory.Exists(dir)) return new Object[0];
             return AssetFiles.List(dir, SearchOption.AllDirectories).Select(f => AssetFiles.Load(f, type, null)).Where(type.IsInstanceOfType).ToArray();
         }
-        public static void UnloadAsset(Object o) { }
         public static AsyncOperation UnloadUnusedAssets() { var op = new AsyncOperation(); op.Done(); return op; }
     }
 }

@@ -69,15 +69,6 @@ namespace UnityEngine.SceneManagement
             StandIn.EngineLoop.Unload(s);
             return true;
         }
-        public static AsyncOperation UnloadSceneAsync(string sceneName)
-        {
-            var op = new AsyncOperation();
-            if (UnloadScene(sceneName)) StandIn.EngineLoop.QueueLoad(null, LoadSceneMode.Additive, op, 1);
-            return op;
-        }
-        public static Scene GetActiveScene() => new Scene(StandIn.EngineLoop.ActiveSceneData());
-        public static bool SetActiveScene(Scene scene) { if (!scene.isLoaded) return false; StandIn.EngineLoop._active = scene._d; return true; }
-        public static Scene GetSceneByName(string name) => new Scene(StandIn.EngineLoop.Scenes.FirstOrDefault(x => x.name == name));
     }
 }
 

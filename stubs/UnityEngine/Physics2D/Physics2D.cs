@@ -10,7 +10,7 @@ namespace UnityEngine
 {
     public static class Physics2D
     {
-        public const int AllLayers = -1, DefaultRaycastLayers = -5;
+        public const int DefaultRaycastLayers = -5;
         public static Vector2 gravity { get; set; } = new Vector2(0, -9.81f);
         public static bool queriesHitTriggers { get; set; } = true;
         // Unity keeps the layer collision matrix in the project settings, which are not in this source: the stand-in
@@ -30,7 +30,6 @@ namespace UnityEngine
         {
             if (ignore) { matrix[a] &= ~(1 << b); matrix[b] &= ~(1 << a); } else { matrix[a] |= 1 << b; matrix[b] |= 1 << a; }
         }
-        public static bool GetIgnoreLayerCollision(int a, int b) => (matrix[a] & (1 << b)) == 0;
 
         // ---- shapes: circles and axis-aligned boxes in world space (polygons are boxes of their bounds; a box turned about z
         // is the axis-aligned box around it: exact at right angles)
@@ -103,8 +102,6 @@ namespace UnityEngine
         }
         public static Collider2D[] OverlapCircleAll(Vector2 point, float radius, int layerMask = DefaultRaycastLayers) =>
             Overlap(new Shape { circle = true, x = point.x, y = point.y, r = radius }, layerMask);
-        public static Collider2D OverlapCircle(Vector2 point, float radius, int layerMask = DefaultRaycastLayers)
-        { var a = OverlapCircleAll(point, radius, layerMask); return a.Length > 0 ? a[0] : null; }
         public static Collider2D[] OverlapAreaAll(Vector2 a, Vector2 b, int layerMask = DefaultRaycastLayers) =>
             Overlap(new Shape { x = (a.x + b.x) / 2, y = (a.y + b.y) / 2, hx = Math.Abs(a.x - b.x) / 2, hy = Math.Abs(a.y - b.y) / 2 }, layerMask);
 
@@ -131,8 +128,6 @@ namespace UnityEngine
             hits.Sort((a, b) => a.distance.CompareTo(b.distance));
             return hits.ToArray();
         }
-        public static RaycastHit2D CircleCast(Vector2 origin, float radius, Vector2 direction, float distance = float.PositiveInfinity, int layerMask = DefaultRaycastLayers)
-        { var a = CircleCastAll(origin, radius, direction, distance, layerMask); return a.Length > 0 ? a[0] : default; }
 
         // First t >= 0 at which a circle of radius r moving from o along unit d touches s; n = outward normal of s there.
         static bool Sweep(Vector2 o, Vector2 d, float r, in Shape s, out float t, out Vector2 n)

@@ -2,6 +2,7 @@ using Alsanor.Signals;
 using UnityEngine;
 using ImmutableCollections;
 using alsanor.spiritbubbles.foundation;
+using alsanor.spiritbubbles.utils;
 
 namespace alsanor.spiritbubbles.gameplay
 {

@@ -1,6 +1,7 @@
 using ImmutableCollections;
 using UnityEngine;
 using alsanor.spiritbubbles.foundation;
+using alsanor.spiritbubbles.utils;
 
 namespace alsanor.spiritbubbles.gameplay
 {
