@@ -6,6 +6,7 @@ using alsanor.spiritbubbles.city;
 using alsanor.spiritbubbles.city.config;
 using alsanor.spiritbubbles.foundation;
 using alsanor.spiritbubbles.gameplay;
+using alsanor.spiritbubbles.worldhub;
 using Xunit;
 
 namespace SpiritBubbles.Tests
@@ -95,7 +96,7 @@ namespace SpiritBubbles.Tests
         [Fact]
         public void Job3_FactoryIsBuiltForCoinsCollectedAfterTimePassesAndUpgradedUntilCoinsRunOut()
         {
-            using (var play = new Play(Earned(11, 2, 2000, 0))) {
+            using (var play = new Play(Earned(21, 2, 2000, 0))) {
                 string select = play.Do("wait 5\ntap Building11\nwait 3\ntap buildButton\nwait 3");
                 Assert.Contains("factory3/priceLabel \"2,000\"", select);
                 Assert.Contains("coinsLabel \"1,500\"", play.Do("tap factory1/button\nwait 8"));
@@ -111,6 +112,10 @@ namespace SpiritBubbles.Tests
                 Assert.Equal(1, factory.upgradeTierIndex);
                 Assert.Contains("OutOfCoinsRoot/shopButton [button]", play.Do("tap upgradeButtonRenderer\nwait 3\ntap upgradeButton\nwait 3"));
                 Assert.Equal(1, factory.upgradeTierIndex);
+
+                // The one-option factory (levels 17 and 18 grant its builders) is built at once, without the select-type dialog.
+                play.Do("tap dismissButton\nwait 3\ntap closeButton\nwait 3\ntap Building21\nwait 3\ntap buildButton\nwait 8");
+                Assert.Equal(Resource.Type.Rare, City<CityModel>().GetFactoryResourceType(new NodePath(1, 1, 21)));
             }
         }
 
@@ -196,8 +201,12 @@ namespace SpiritBubbles.Tests
             }
             using (var play = new Play(folder)) {
                 string hub = play.Do("wait 5\ntap worldButton\nwait 5");
-                Assert.Contains("scenes: WorldHub CityMiniature CityMiniature", hub);
+                Assert.Contains("scenes: WorldHub CityMiniature CityMiniature CityMiniature", hub);
                 Assert.Contains("Miniature2/cityNameLabel \"Paris\"", hub);
+                Assert.Contains("Miniature3/selectButton [button, off]", hub);
+                // Selecting the locked city does nothing.
+                UnityEngine.Object.FindObjectOfType<WorldHubEngine>().MiniatureSelectedSignal.Dispatch(3);
+                Assert.Contains("scenes: WorldHub ", play.Do("wait 5"));
                 string paris = play.Do("tap Miniature2/selectButton\nwait 8");
                 Assert.Contains("Node 002-001-001/button [button]", paris);
                 Assert.Equal(2, City<CityModel>().city);
