@@ -155,24 +155,44 @@ namespace SpiritBubbles.Host
                 // The finger lands on the world (no UI raycast here): the pointer-down handlers hear it.
                 var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(screen.x, screen.y) };
                 foreach (var handler in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerDownHandler>().ToList()) {
-                    handler.OnPointerDown(data);
+                    OnGamesBehalf(() => handler.OnPointerDown(data));
                 }
             }
             RunFrames(1);
         }
 
-        /// <summary>A click on the active button named NAME (or path a/b/NAME), unless the game blocks input.</summary>
+        /// <summary>Calls the game on the player's behalf: an exception is logged and the run goes on, as Unity's event system does.</summary>
+        static void OnGamesBehalf(Action call)
+        {
+            try {
+                call();
+            } catch (Exception e) {
+                Debug.LogException(e);
+            }
+        }
+
+        /// <summary>The load order of the scene holding the topmost open modal dialog (its canvas over the modal background
+        /// covers the scenes loaded before it), or -1 while none is open.</summary>
+        static int TopModalScene(List<UnityEngine.SceneManagement.Scene> scenes)
+        {
+            return UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<alsanor.spiritbubbles.foundation.IModalSceneRoot>()
+                .Select(dialog => scenes.IndexOf(((MonoBehaviour)dialog).gameObject.scene)).DefaultIfEmpty(-1).Max();
+        }
+
+        /// <summary>A click on the active button named NAME (or path a/b/NAME) that no modal dialog covers, unless the game blocks input.</summary>
         public bool Tap(string name)
         {
+            var scenes = EngineLoop.LoadedScenes().ToList();
+            int topModal = TopModalScene(scenes);
             foreach (GameObject go in EngineLoop.AllGameObjects()) {
-                if (!go.activeInHierarchy || !Matches(go, name)) {
+                if (!go.activeInHierarchy || !Matches(go, name) || scenes.IndexOf(go.scene) < topModal) {
                     continue;
                 }
                 var button = go.GetComponent<UnityEngine.UI.Button>();
                 var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
                 var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
                 if (toggle != null && toggle.IsInteractable() && !alsanor.spiritbubbles.BlockInputEngine.IsAnyBlockInputEngineLocked()) {
-                    toggle.isOn = !toggle.isOn;
+                    OnGamesBehalf(() => toggle.isOn = !toggle.isOn);
                     RunFrames(1);
                     return true;
                 }
@@ -183,9 +203,9 @@ namespace SpiritBubbles.Host
                     }
                     if (button != null) {
                         HostUI.Press(button, true);
-                        button.onClick.Invoke();
+                        OnGamesBehalf(button.onClick.Invoke);
                     } else {
-                        worldButton.onClick.Invoke();
+                        OnGamesBehalf(worldButton.onClick.Invoke);
                     }
                     RunFrames(1);
                     if (button != null) {

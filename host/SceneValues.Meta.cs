@@ -24,6 +24,10 @@ namespace SpiritBubbles.Host
                 // Shops (boost packs): the item template sits in the dialog's list, where Setup puts its copies.
                 dialog.shopItemPrefab = Blank<BoostShopItem>("shopItem", Blank<RectTransform>("items", dialog));
             }
+            foreach (ExtrasShopTab extras in root.GetComponentsInChildren<ExtrasShopTab>(true)) {
+                // Shops: the extended-lives element sits in the tab's scroll view, which ShowDisabledLabel hides without a store.
+                Into(extras.scrollRect, extras.extendedLivesElement);
+            }
             foreach (TabsPanel panel in root.GetComponentsInChildren<TabsPanel>(true)) {
                 // Shops: the tabbed shop's three tabs (coins first, as TabsPanel.coinShopTab says), coins shown at the start.
                 TabbedShopRoot shop = panel.GetComponentInParent<TabbedShopRoot>();

@@ -1,4 +1,4 @@
-// Stand-in for Area730's Android local notifications (Area730.Notifications): nothing is shown; scheduled and cancelled notifications are kept in lists a test or the host can read.
+// Stand-in for Area730's Android local notifications (Area730.Notifications): nothing is shown; each call is logged, and scheduled and cancelled notifications are kept in lists a test or the host can read.
 using System;
 using System.Collections.Generic;
 
@@ -38,9 +38,10 @@ namespace Area730.Notifications
             notification.ScheduledAt = UnityEngine.Time.realtimeSinceStartup;
             Scheduled.RemoveAll(s => s.Id == notification.Id);
             Scheduled.Add(notification);
+            UnityEngine.Debug.Log($"AndroidNotifications.scheduleNotification id {notification.Id} \"{notification.Title}\" in {notification.Delay}");
         }
 
-        public static void cancelAll() { Cancelled.AddRange(Scheduled); Scheduled.Clear(); }
-        public static void clearAll() { ClearCount++; }
+        public static void cancelAll() { Cancelled.AddRange(Scheduled); Scheduled.Clear(); UnityEngine.Debug.Log("AndroidNotifications.cancelAll"); }
+        public static void clearAll() { ClearCount++; UnityEngine.Debug.Log("AndroidNotifications.clearAll"); }
     }
 }

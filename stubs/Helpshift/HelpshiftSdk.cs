@@ -1,4 +1,4 @@
-// Stand-in for the Helpshift support SDK (Helpshift): no support screens; every call is recorded in Calls.
+// Stand-in for the Helpshift support SDK (Helpshift): no support screens; every call is logged and recorded in Calls.
 using System.Collections.Generic;
 
 namespace Helpshift
@@ -10,12 +10,14 @@ namespace Helpshift
         public string UserIdentifier { get; private set; }
         public Dictionary<string, object> MetaData { get; private set; }
 
+        static void Call(string call) { Calls.Add(call); UnityEngine.Debug.Log("Helpshift " + call); }
+
         public static HelpshiftSdk getInstance() => instance;
-        public void install() => Calls.Add("install");
-        public void showFAQs() => Calls.Add("showFAQs");
-        public void showConversation() => Calls.Add("showConversation");
-        public void setUserIdentifier(string id) { UserIdentifier = id; Calls.Add("setUserIdentifier " + id); }
-        public void updateMetaData(Dictionary<string, object> metaData) { MetaData = metaData; Calls.Add("updateMetaData"); }
-        public int getNotificationCount(bool isAsync) { Calls.Add("getNotificationCount"); return 0; }
+        public void install() => Call("install");
+        public void showFAQs() => Call("showFAQs");
+        public void showConversation() => Call("showConversation");
+        public void setUserIdentifier(string id) { UserIdentifier = id; Call("setUserIdentifier " + id); }
+        public void updateMetaData(Dictionary<string, object> metaData) { MetaData = metaData; Call("updateMetaData"); }
+        public int getNotificationCount(bool isAsync) { Call("getNotificationCount"); return 0; }
     }
 }

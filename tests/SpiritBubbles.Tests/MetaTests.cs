@@ -118,6 +118,8 @@ namespace SpiritBubbles.Tests
                 Assert.DoesNotContain("TabbedShopRoot/extrasShopTab", shop);
 
                 Assert.Contains("TabbedShopRoot/extrasShopTab/disabledLabel \"No connection to the store.\"", play.Do("tap extrasTabButton\nwait 1"));
+                play.Do("tap extendedLivesElement/buyButton"); // hidden with the tab's list while there is no store
+                Assert.Contains("no active button: extendedLivesElement/buyButton", play.Log.ToString());
                 string boosts = play.Do("tap boostsTabButton\nwait 1");
                 Assert.Contains("contentPanel/elementPrefab(Clone)/boostNameLabel \"Fireball\"", boosts);
 
@@ -137,9 +139,7 @@ namespace SpiritBubbles.Tests
             using (var play = new Play(Save(coins: 100, features: new[] { "FIREBALL_BOOST" }))) {
                 play.Do("wait 5\ntap shopButton\nwait 2\ntap boostsTabButton\nwait 1\ntap elementPrefab(Clone)/buyButton\nwait 2");
                 Assert.Contains("OutOfCoinsRoot/shopButton [button]", play.Do("tap items/shopItem(Clone)/button\nwait 2"));
-                // (`tap OutOfCoinsRoot/shopButton` would need the host to match a root's own path; `tap shopButton` finds the city's)
-                UnityEngine.Object.FindObjectOfType<OutOfCoinsRoot>().shopButton.onClick.Invoke();
-                string coinsShop = play.Do("wait 2");
+                string coinsShop = play.Do("tap shopButton\nwait 2"); // the dialog's: the city's lies under it
                 Assert.Contains("CoinsShopNoTabsRoot/", coinsShop);
                 Assert.Contains("\"No connection to the store.\"", coinsShop);
                 Assert.Equal(100, Inventory.coins);
@@ -218,18 +218,15 @@ namespace SpiritBubbles.Tests
         public void Job4_SettingsHelpFacebookSoundAndNotificationTogglesAndTheLanguageList()
         {
             using (var play = new Play(Save())) {
-                Helpshift.HelpshiftSdk.Calls.Clear();
-                string general = play.Do("wait 5\ntap settingsButton\nwait 2\ntap helpshiftHelpButton\nwait 1\ntap loggedOutPanel/button\nwait 2");
-                Assert.Contains("showFAQs", Helpshift.HelpshiftSdk.Calls);
+                string general = play.Do("wait 5\ntap settingsButton\nwait 2\ntap cityRoot/settingsButton\ntap helpshiftHelpButton\nwait 1\ntap loggedOutPanel/button\nwait 2");
+                Assert.Contains("no active button: cityRoot/settingsButton", play.Log.ToString()); // under the open dialog
+                Assert.Contains("[log] Helpshift showFAQs", play.Log.ToString());
                 Assert.Contains("FACEBOOK SERVICE: User cancelled login", play.Log.ToString());
                 Assert.Contains("facebookPanel/loggedOutPanel/button [button]", general);
                 Assert.DoesNotContain("languageButton", general); // the shipped languageSwitch flag is off
 
-                Assert.Contains("MapSettingsDialogRoot/settingsPanel/musicToggle", play.Do("tap generalPanel/settingsButton\nwait 1"));
-                var panel = UnityEngine.Object.FindObjectOfType<MapSettingsSettingsPanel>();
-                Assert.True(panel.musicToggle.isOn && panel.lifesRefilledNotificationsToggle.isOn);
-                panel.musicToggle.isOn = false;
-                panel.lifesRefilledNotificationsToggle.isOn = false;
+                Assert.Contains("MapSettingsDialogRoot/settingsPanel/musicToggle [toggle, on]", play.Do("tap generalPanel/settingsButton\nwait 1"));
+                Assert.Contains("settingsPanel/lifesRefilledNotificationsToggle [toggle, off]", play.Do("tap musicToggle\ntap lifesRefilledNotificationsToggle"));
                 Assert.Equal(0, UnityEngine.PlayerPrefs.GetInt("AUDIO_LEVEL_PERSISTENCE_Music"));
                 Assert.Equal(1, UnityEngine.PlayerPrefs.GetInt("AUDIO_LEVEL_PERSISTENCE_SFX"));
                 Assert.Contains("LivesRefilled\":true", UnityEngine.PlayerPrefs.GetString("PLAYER_PREFS_USER_SETTINGS"));
@@ -303,6 +300,7 @@ namespace SpiritBubbles.Tests
                 AndroidNotifications.Scheduled.Clear();
                 play.Do("pause\nwait 1");
                 var scheduled = AndroidNotifications.Scheduled.ToDictionary(n => n.Title.Split(' ')[0], n => n.Delay);
+                Assert.All(AndroidNotifications.Scheduled, n => Assert.Contains($"[log] AndroidNotifications.scheduleNotification id {n.Id} \"{n.Title}\" in {n.Delay}", play.Log.ToString()));
                 Assert.Equal(new[] { "Lives", "Daily", "San" }, scheduled.Keys);
                 Assert.Equal(70, scheduled["Lives"].TotalMinutes, 0); // 10 min, then 2 × 30
                 Assert.InRange(DateTime.Now.Add(scheduled["Daily"]).Hour, 10, 13);        // after 48 h, in the morning

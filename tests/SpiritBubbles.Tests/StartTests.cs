@@ -55,6 +55,8 @@ namespace SpiritBubbles.Tests
                 Assert.Contains("scenes: ForceUpdate", screen);
                 Assert.Contains("ForceUpdateRoot/updateButton [button]", screen);
                 Assert.DoesNotContain("CityContextBootstrap", screen);
+                play.Do("tap updateButton");
+                Assert.Contains("[log] Application.OpenURL market://details?id=net.examplegames.berrybandits", play.Log.ToString());
             }
         }
 

@@ -60,7 +60,7 @@ namespace UnityEngine
                 return p;
             }
         }
-        public static void OpenURL(string url) => EngineLoop.OpenedUrls.Add(url);
+        public static void OpenURL(string url) => Debug.Log("Application.OpenURL " + url); // the device opens it: shown in the log
         public static void Quit() => EngineLoop.QuitRequested = true;
         public static void CaptureScreenshot(string filename) { }
     }

@@ -28,7 +28,6 @@ namespace UnityEngine.StandIn
         public static event Action PhysicsStep;
 
         public static bool QuitRequested { get; set; }
-        public static List<string> OpenedUrls { get; } = new List<string>();
 
         internal static List<GameObject> Objects = new List<GameObject>();
         static List<(Object obj, double time)> _pendingDestroy = new List<(Object, double)>();
@@ -39,7 +38,7 @@ namespace UnityEngine.StandIn
         {
             foreach (var g in Objects.ToList()) { g._destroyed = true; foreach (var c in g._comps) c._destroyed = true; }
             Objects = new List<GameObject>();
-            _pendingDestroy.Clear(); Coroutines.Clear(); OpenedUrls.Clear(); QuitRequested = false;
+            _pendingDestroy.Clear(); Coroutines.Clear(); QuitRequested = false;
             ResetScenes();
             Time.Reset();
             AssetFiles.Reset();
