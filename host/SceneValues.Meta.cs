@@ -28,6 +28,10 @@ namespace SpiritBubbles.Host
                 // Shops (a bought coins pack): the coins tab counts the coins up on its shop's coins label.
                 tab.buyCoinsButton.coinsLabel = tab.GetComponentInParent<BaseShopRoot>().coinsLabel;
             }
+            foreach (ExtrasShopTab extras in root.GetComponentsInChildren<ExtrasShopTab>(true)) {
+                // Shops: the extended-lives element sits in the tab's scroll view, which ShowDisabledLabel hides without a store.
+                Into(extras.scrollRect, extras.extendedLivesElement);
+            }
             foreach (TabsPanel panel in root.GetComponentsInChildren<TabsPanel>(true)) {
                 // Shops: the tabbed shop's three tabs (coins first, as TabsPanel.coinShopTab says), coins shown at the start.
                 TabbedShopRoot shop = panel.GetComponentInParent<TabbedShopRoot>();
