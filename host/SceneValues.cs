@@ -33,9 +33,11 @@ namespace SpiritBubbles.Host
                     // The start: the launcher scene's services outlive the scenes loaded after it.
                     root.AddComponent(Game.GameType("DontEverDestroy"));
                 }
-                foreach (SoundsCollectionLifecycle sounds in root.GetComponentsInChildren<SoundsCollectionLifecycle>(true)) {
-                    // The start: every sound the game plays (blank clips), registered with the audio engine.
-                    sounds.collections.Add(Resources.Load<SoundsCollection>("SoundsCollection"));
+                foreach (ApplicationContextBootstrap bootstrap in root.GetComponentsInChildren<ApplicationContextBootstrap>(true)) {
+                    // The restart after the error overlay: the application root is the bootstrap's own object, so that
+                    // ApplicationController.Reset, destroying it, ends the old ApplicationContext.
+                    Object.DestroyImmediate(bootstrap.applicationRoot.gameObject);
+                    bootstrap.applicationRoot = bootstrap.gameObject.AddComponent<ApplicationRoot>();
                 }
                 foreach (CharacterSpeechFullScreenRoot speech in root.GetComponentsInChildren<CharacterSpeechFullScreenRoot>(true)) {
                     // City tutorials: the speaking character and its bubble, facing right [0] or left [1].
@@ -61,6 +63,10 @@ namespace SpiritBubbles.Host
                     foreach (string group in System.Enum.GetNames(typeof(AudioGroup))) {
                         audio.mixer.groups.Add(new AudioMixerGroup { name = group });
                     }
+                    // The start and the restart after the error overlay: every sound the game plays (blank clips), the audio
+                    // engine's own library (its serialized soundsCollections, the first that FindAudioClip searches last), so
+                    // that the engine of each Application scene plays them.
+                    audio.RegisterSoundsCollection(Resources.Load<SoundsCollection>("SoundsCollection"));
                 }
             }
         }

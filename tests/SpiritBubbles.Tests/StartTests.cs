@@ -89,6 +89,8 @@ namespace SpiritBubbles.Tests
                 string screen = play.Do("tap dismissButton\nwait 8");
                 Assert.Contains("ApplicationController::Reset", play.Log.ToString());
                 Assert.Contains("Node 001-001-001/button [button]", screen);
+                Assert.Single(Array.FindAll(screen.Split('\n'), line => line == "ApplicationContextBootstrap"));
+                Assert.DoesNotContain("Audio not found", play.Log.ToString());
             }
         }
 
