@@ -12,6 +12,11 @@ namespace SpiritBubbles.Host
             foreach (CityStartLevelDialogRoot dialog in root.GetComponentsInChildren<CityStartLevelDialogRoot>(true)) {
                 // City tutorials (level 1): the dialog's canvas renders with its UI camera, where the tutorial finds the play button.
                 dialog.canvas.worldCamera = dialog.uiCamera;
+                // Tiers (the start dialogs, with and without tiers): one rewards entry per tier, each with its coins label,
+                // builder and daily-item icons and its completed / play-this-tier / locked panels.
+                for (int tier = 1; tier <= 3; tier++) {
+                    dialog.rewardsPanel.entries.Add(Blank<EpisodeRewardsPanelEntry>("tier" + tier, dialog.rewardsPanel));
+                }
             }
             foreach (TraderDialogRoot trader in root.GetComponentsInChildren<TraderDialogRoot>(true)) {
                 // Trade at a trader: the dialog's layouts for one, two and three rows of request and reward.

@@ -67,6 +67,12 @@ namespace SpiritBubbles.Tests
                 Assert.Contains("Loading level: L01, nodePath: 001-001-001, tier: 1", play.Log.ToString());
                 Assert.Equal(4, Gameplay<UserDataModel>().inventory.livesModel.lives);
             }
+            using (var play = new Play(Earned(7, 1, 0, 0))) {
+                string screen = play.Do("wait 5\ntap Node 001-001-007/button\nwait 2");
+                Assert.Contains("rewardsPanel/tier1/completedTierPanel", screen);
+                Assert.Contains("rewardsPanel/tier2/coinsLabel \"40\"\nCityStartLevelDialogRoot/rewardsPanel/tier2/builderIcon\nCityStartLevelDialogRoot/rewardsPanel/tier2/playThisTierPanel", screen);
+                Assert.Contains("rewardsPanel/tier3/lockedTierPanel", screen);
+            }
         }
 
         [Fact]
