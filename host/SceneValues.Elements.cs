@@ -47,6 +47,10 @@ namespace SpiritBubbles.Host
             // Elements job 3 (obstacles): an iron bubble is a grid node the magnets pull.
             bootstrap.ironBubbleEngine.prefab = Prefab("ironPrefab", GRID_ELEMENT + ",{'$type':'alsanor.spiritbubbles.gameplay.IronMagnetInfluencedBehaviour','rigidBody2D':'@'}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.IronBubbleBehaviour','circleCollider':'@','rigidBody2D':'@','ironMagnetInfluencedBehaviour':'@'}").GetComponent<IronBubbleBehaviour>();
+            // Elements job 3: a turbine: its own body (hinged to its bubble, pushed while it fires), its flame off until it is
+            // unclogged: a trigger ahead of its nozzle (its local right, where the clogging bubble sits), two bubbles long.
+            bootstrap.turbineEngine.pool.prefab = Prefab("turbinePrefab", "{'$type':'UnityEngine.Rigidbody2D'},{'$type':'alsanor.spiritbubbles.gameplay.TurbineBehaviour','rigidbody2DHere':'@','turbineFlameTrigger':'@/flame'}",
+                "{'name':'flame','active':false,'components':[{'$type':'UnityEngine.BoxCollider2D','isTrigger':true,'offset':{'x':1.5,'y':0},'size':{'x':1.8,'y':0.5}},{'$type':'alsanor.spiritbubbles.gameplay.TurbineFlameTrigger','turbine':'@'}]}").GetComponent<TurbineBehaviour>();
             SpikesEngine spikes = bootstrap.spikesEngine;
             // Elements job 3: round spikes and a round bouncer: solid discs that a shot meets (spikes burst it, a bouncer bounces it).
             spikes.roundSpikesPrefab = Prefab("roundSpikesPrefab", "{'$type':'UnityEngine.CircleCollider2D','radius':0.5},{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}", "", Tags.SPIKE);

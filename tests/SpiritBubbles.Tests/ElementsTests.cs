@@ -251,17 +251,22 @@ namespace SpiritBubbles.Tests
                 Assert.Single(At(8, 16).turbines);
                 Assert.Single(At(7, 15).cloggedTurbines);
                 Assert.Single(At(4, 15).GridNodeData.attachedBalloons);
-                BubbleData clogging = At(7, 15), lifted = At(4, 15);
+                BubbleData clogging = At(7, 15), lifted = At(4, 15), inFlame = At(7, 16);
                 IronMagnetData magnet = Get<IronMagnetModel>().ironMagnets.Single();
                 Assert.Equal(IronMagnetState.On, magnet.state);
                 PlayToGoal(play, 1);
                 Assert.Equal(IronMagnetState.Off, magnet.state);
                 PlayToGoal(play, 1);
                 Assert.Equal(IronMagnetState.On, magnet.state);
-                // removing the clogging bubble unclogs the turbine; the lifted bubble's going pops its balloon
+                // removing the clogging bubble unclogs the turbine, which fires: the bubble its flame meets explodes; the lifted
+                // bubble's going pops its balloon
+                var burnt = new List<IGridNodeData>();
+                Bootstrap.turbineEngine.OnBubblePassedTurbineSignal.AddListener(burnt.Add);
                 Get<GameplayNoAllocCommands>().ExplodeGridNodesCommand.Execute(new ExplodeGridNodesEffectData(new[] { clogging, lifted }.Where(b => b.state == BubbleState.Grid).Select(b => b.GridNodeData).ToList(), GridNodesExplosionReason.ObjectiveObstacleCleared));
-                play.Do("wait 2");
+                Assert.Contains("turbinePrefab 0/flame", play.Do("wait 2"));
                 Assert.Empty(clogging.cloggedTurbines);
+                Assert.Contains(inFlame, burnt);
+                Assert.Equal(BubbleState.Destroyed, inFlame.state);
                 Assert.Empty(lifted.GridNodeData.attachedBalloons);
                 string screen = PlayToGoal(play, 25);
                 Assert.Contains("CeremonialYouWonRoot", screen);
