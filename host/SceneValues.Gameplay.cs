@@ -37,8 +37,9 @@ namespace SpiritBubbles.Host
             if (bootstrap == null) {
                 return;
             }
-            // Project settings (the layer collision matrix): falling bubbles pass through the grid, shots and each other.
-            foreach (string layer in new[] { Layers.GRID, Layers.PROJECTILES, Layers.BUBBLES_FALLING }) {
+            // Project settings (the layer collision matrix): falling bubbles pass through the grid, shots and each other, and
+            // the screen's top (fireworks: the win's remaining shots, dropped upwards, explode in the air as their time runs out).
+            foreach (string layer in new[] { Layers.GRID, Layers.PROJECTILES, Layers.BUBBLES_FALLING, Layers.SCREEN_TOP }) {
                 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.BUBBLES_FALLING), LayerMask.NameToLayer(layer));
             }
             // Job 2: the cannon turns a touch into an angle through this camera; it scrolls with the level.
@@ -71,7 +72,7 @@ namespace SpiritBubbles.Host
             // bubble of its colour bounces until its health is spent (ReduceShotBubbleHealthCommand), so every shot ends.
             Wall("leftWall", scroll, -0.5f, VIEW_Y, 1f, 60f);
             Wall("rightWall", scroll, 11.5f, VIEW_Y, 1f, 60f);
-            Wall("ceiling", scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f);
+            Wall("ceiling", scroll, VIEW_X, VIEW_Y + VIEW_HALF_HEIGHT + 1f, 13f, 1f).gameObject.layer = LayerMask.NameToLayer(Layers.SCREEN_TOP);
             Wall("floor", scroll, VIEW_X, CANNON_Y - 3f, 13f, 1f);
             // Job 2: the screen's top (bubbles below it are "completely on screen": the cannon deals their colours) and the
             // sensors: on screen (sets isOnScreen: nothing explodes without it), the level's bottom (grid bubbles reaching it
@@ -120,12 +121,13 @@ namespace SpiritBubbles.Host
             c.transform.position = new Vector3(x, y, c.transform.position.z);
         }
 
-        static void Wall(string name, Component parent, float x, float y, float width, float height)
+        static BoxCollider2D Wall(string name, Component parent, float x, float y, float width, float height)
         {
             var wall = Blank<BoxCollider2D>(name, parent);
             wall.size = new Vector2(width, height);
             wall.tag = Tags.WALL;
             wall.transform.position = new Vector3(x, y, 0);
+            return wall;
         }
 
         static void Sensor(Component sensor, Transform parent, float y, float height)

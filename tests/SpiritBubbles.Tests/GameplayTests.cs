@@ -81,9 +81,11 @@ namespace SpiritBubbles.Tests
                 play.Do(START + "\n" + BLUE + "\n" + YELLOW + "\n" + PINK);
                 Assert.Contains("scenes: Gameplay GameplayUI", play.Do("wait 2"));
                 Assert.Contains("CeremonialYouWonRoot", play.Game.Screen());
+                int won = Get<ScoreModel>().score;
 
                 string screen = play.Do("wait 30");
                 Assert.Equal(0, Get<CannonModel>().shotsLeft);
+                Assert.True(Get<ScoreModel>().score > won, "the fireworks scored nothing: " + won);   // each exploded in the air
                 Assert.Equal(25, Get<CannonModel>().shotsLeftBeforeFireworks);
                 Assert.Contains("GameplayResultsRoot/titlePanel/titleLabel \"Level 1\"", screen);
                 Assert.Contains("rewardsPanelOnlyBuildersCoinsAndDailyItem/coinsLabel \"20\"", screen);
