@@ -16,10 +16,10 @@ namespace SpiritBubbles.Host
         const int FRAMES_PER_SECOND = 60;
         const string LAUNCHER_SCENE = "Launcher";
 
-        /// <summary>The first scene: the launcher, the services the Application scene finds with FindObjectOfType, the back
-        /// button handler and the sounds' registration.</summary>
+        /// <summary>The first scene: the launcher, the services the Application scene finds with FindObjectOfType and the back
+        /// button handler.</summary>
         static readonly string[] LauncherTypes = {
-            "ApplicationLauncher", "PaymentService", "SocialIdentityService", "VideoAdsService", "BackButtonHandler", "SoundsCollectionLifecycle"
+            "ApplicationLauncher", "PaymentService", "SocialIdentityService", "VideoAdsService", "BackButtonHandler"
         };
 
         static readonly Assembly GameAssembly = typeof(alsanor.spiritbubbles.gameplay.ObjectivesModel).Assembly;
