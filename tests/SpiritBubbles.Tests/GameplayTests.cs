@@ -75,7 +75,7 @@ namespace SpiritBubbles.Tests
         }
 
         [Fact]
-        public void FreeingBothGoldenHingesWinsWithFireworksResultsRewardsAndTheNextLevelInTheCity()
+        public void FreeingBothGoldenHingesWinsWithFireworksThatScoreThenTheResultsAndRewards()
         {
             using (var play = new Play()) {
                 play.Do(START + "\n" + BLUE + "\n" + YELLOW + "\n" + PINK);
@@ -89,13 +89,7 @@ namespace SpiritBubbles.Tests
                 Assert.Equal(25, Get<CannonModel>().shotsLeftBeforeFireworks);
                 Assert.Contains("GameplayResultsRoot/titlePanel/titleLabel \"Level 1\"", screen);
                 Assert.Contains("rewardsPanelOnlyBuildersCoinsAndDailyItem/coinsLabel \"20\"", screen);
-                Assert.Contains("GameplayResultsRoot/quitButton [button]", screen);
-
-                screen = play.Do("tap quitButton\nwait 8");
-                Assert.Contains("Leave Gameplay: GoToCity", play.Log.ToString());
-                Assert.Contains("scenes: City", screen);
-                Assert.Contains("buyCoinsButton/coinsLabel \"20\"", screen);
-                Assert.Contains("HandleLevelSelected 001-001-002", play.Log.ToString());
+                Assert.Contains("GameplayResultsRoot/quitButton [button]", screen); // back to the city: CityTests.Job2
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
