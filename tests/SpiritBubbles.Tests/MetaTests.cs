@@ -340,7 +340,7 @@ namespace SpiritBubbles.Tests
                 SbsEnvironment.CurrentEnvironment = SbsEnvironment.Environment.CI;
                 string debug = play.Do("wait 5\ntap debugOptionsButton\nwait 2");
                 Assert.Contains("DebugOptionsRoot/dismissButton [button]", debug);
-                UnityEngine.Object.FindObjectOfType<DebugOptionsRoot>().dontUseLivesToggle.isOn = true;
+                Assert.Contains("dontUseLivesToggle [toggle, on", play.Do("tap dontUseLivesToggle"));
                 Assert.DoesNotContain("DebugOptionsRoot/", play.Do("tap dismissButton\nwait 2"));
                 Assert.True(DebugOptions.Instance.dontUseLives);
                 Assert.Contains("scenes: Gameplay", play.Do("tap Node 001-001-001/button\nwait 2\ntap playButton\nwait 5"));
