@@ -155,20 +155,10 @@ namespace SpiritBubbles.Host
                 // The finger lands on the world (no UI raycast here): the pointer-down handlers hear it.
                 var data = new UnityEngine.EventSystems.PointerEventData(UnityEngine.EventSystems.EventSystem.current) { position = new Vector2(screen.x, screen.y) };
                 foreach (var handler in UnityEngine.Object.FindObjectsOfType<MonoBehaviour>().OfType<UnityEngine.EventSystems.IPointerDownHandler>().ToList()) {
-                    OnGamesBehalf(() => handler.OnPointerDown(data));
+                    EngineLoop.Guard(() => handler.OnPointerDown(data));
                 }
             }
             RunFrames(1);
-        }
-
-        /// <summary>Calls the game on the player's behalf: an exception is logged and the run goes on, as Unity's event system does.</summary>
-        static void OnGamesBehalf(Action call)
-        {
-            try {
-                call();
-            } catch (Exception e) {
-                Debug.LogException(e);
-            }
         }
 
         /// <summary>The load order of the scene holding the topmost open modal dialog (its canvas over the modal background
@@ -192,7 +182,7 @@ namespace SpiritBubbles.Host
                 var toggle = go.GetComponent<UnityEngine.UI.Toggle>();
                 var worldButton = go.GetComponent<alsanor.spiritbubbles.city.Collider2DButton>();
                 if (toggle != null && toggle.IsInteractable() && !alsanor.spiritbubbles.BlockInputEngine.IsAnyBlockInputEngineLocked()) {
-                    OnGamesBehalf(() => toggle.isOn = !toggle.isOn);
+                    EngineLoop.Guard(() => toggle.isOn = !toggle.isOn);
                     RunFrames(1);
                     return true;
                 }
@@ -203,9 +193,9 @@ namespace SpiritBubbles.Host
                     }
                     if (button != null) {
                         HostUI.Press(button, true);
-                        OnGamesBehalf(button.onClick.Invoke);
+                        EngineLoop.Guard(button.onClick.Invoke);
                     } else {
-                        OnGamesBehalf(worldButton.onClick.Invoke);
+                        EngineLoop.Guard(worldButton.onClick.Invoke);
                     }
                     RunFrames(1);
                     if (button != null) {

@@ -38,7 +38,7 @@ namespace SpiritBubbles.Tests
 
         /// <summary>Shoots, as a player would, at the lowest grid bubble of the loaded colour (else the lowest), until the
         /// objective is reached or the shots given are spent; returns the screen.</summary>
-        static string PlayToGoal(Play play, int shots)
+        internal static string PlayToGoal(Play play, int shots)
         {
             for (int i = 0; i < shots && Bootstrap != null && Get<ObjectivesModel>().progress < Get<ObjectivesModel>().goal && Get<CannonModel>().CurrentBubble != null; i++) {
                 BubbleColor color = Get<CannonModel>().CurrentBubble.color;

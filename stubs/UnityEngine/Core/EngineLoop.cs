@@ -80,7 +80,8 @@ namespace UnityEngine.StandIn
                 if (c.gameObject.activeInHierarchy) Call(c, Msg.OnApplicationPause, paused);
         }
 
-        internal static void Guard(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
+        /// <summary>Calls the game as Unity does (lifecycle, events, input): an exception is logged and the frame goes on.</summary>
+        public static void Guard(Action a) { try { a(); } catch (Exception e) { Debug.LogException(e); } }
         static void Raise(Action ev) { if (ev != null) foreach (Action a in ev.GetInvocationList()) Guard(a); }
 
         // ---- lifecycle messages, found by reflection (private and inherited too) ----
