@@ -79,11 +79,13 @@ namespace SpiritBubbles.Host
             }
             bootstrap.shardsEngine.shardsPool.prefab = Prefab("shardPrefab", "{'$type':'UnityEngine.Rigidbody2D','drag':2},{'$type':'UnityEngine.CircleCollider2D','radius':0.2,'isTrigger':true}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.ShardBehaviour','rigidbodyHere':'@'}", "", Tags.BUBBLE_SHARD, background).GetComponent<ShardBehaviour>();
-            // Each power-up's pool spawns its own kind.
+            // Each power-up's pool spawns its own kind. Elements job 2: the firecracker and the jumping bomb fly, shots on a body of
+            // their own (the fields named here), whose collider meets what they explode at; smaller than a bubble, it does not
+            // already touch the bubbles around the one it sits on.
             PowerUpsEngine powerUps = bootstrap.powerUpsEngine;
             powerUps.bombPool.prefab = PowerUp("bomb", "BombBehaviour");
-            powerUps.fireCrackerPool.prefab = PowerUp("firecracker", "FirecrackerBehaviour");
-            powerUps.jumpingBombPool.prefab = PowerUp("jumpingBomb", "JumpingBombBehaviour");
+            powerUps.fireCrackerPool.prefab = PowerUp("firecracker", "FirecrackerBehaviour", ",'rigidbody':'@','collider':'@'");
+            powerUps.jumpingBombPool.prefab = PowerUp("jumpingBomb", "JumpingBombBehaviour", ",'rigidbodyHere':'@','colliderHere':'@'");
             powerUps.fireBombPool.prefab = PowerUp("fireBomb", "FireBombBehaviour");
             // Elements job 3: a rope: its mesh drawn along the points of its physical links.
             bootstrap.ropesEngine.ropePool.prefab = Prefab("ropePrefab", "{'$type':'alsanor.spiritbubbles.gameplay.RopeBehaviour','physicsRopeDescription':'@/links','ropeMeshRenderer':'@/mesh'}",
@@ -97,9 +99,12 @@ namespace SpiritBubbles.Host
                 + ",{'name':'trigger','tag':'" + Tags.LIFTING_BALLOON + "','components':[{'$type':'UnityEngine.CircleCollider2D','radius':0.6,'isTrigger':true},{'$type':'alsanor.spiritbubbles.gameplay.LiftingBalloonColliderBehaviour','liftingBalloon':'@'}]}").GetComponent<LiftingBalloonBehaviour>();
         }
 
-        static PowerUpBehaviour PowerUp(string name, string type)
+        /// <summary>A power-up's prefab: its behaviour; where it flies, with the fields naming its own body and collider.</summary>
+        static PowerUpBehaviour PowerUp(string name, string type, string bodyFields = null)
         {
-            return Prefab(name + "Prefab", "{'$type':'alsanor.spiritbubbles.gameplay." + type + "'}").GetComponent<PowerUpBehaviour>();
+            const string BODY = "{'$type':'UnityEngine.Rigidbody2D'},{'$type':'UnityEngine.CircleCollider2D','radius':0.4},";
+            return Prefab(name + "Prefab", (bodyFields == null ? "" : BODY) + "{'$type':'alsanor.spiritbubbles.gameplay." + type + "'" + bodyFields + "}",
+                "", "Untagged", bodyFields == null ? 0 : LayerMask.NameToLayer(Layers.PROJECTILES)).GetComponent<PowerUpBehaviour>();
         }
 
         /// <summary>A prefab (an asset, filled as a prefab file would be) holding these components ("@" its own name), and children.</summary>

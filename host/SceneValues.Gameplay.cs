@@ -37,11 +37,13 @@ namespace SpiritBubbles.Host
             if (bootstrap == null) {
                 return;
             }
-            // Project settings (the layer collision matrix): falling bubbles pass through the grid, shots and each other, and
-            // the screen's top (fireworks: the win's remaining shots, dropped upwards, explode in the air as their time runs out).
-            foreach (string layer in new[] { Layers.GRID, Layers.PROJECTILES, Layers.BUBBLES_FALLING, Layers.SCREEN_TOP }) {
+            // Project settings (the layer collision matrix): falling bubbles pass through the grid, shots (also the invulnerable
+            // ones) and each other, and the screen's top (fireworks: the win's remaining shots, dropped upwards, explode in the air
+            // as their time runs out); an invulnerable shot (the jumping bomb in its jump) passes the grid.
+            foreach (string layer in new[] { Layers.GRID, Layers.PROJECTILES, Layers.INVULNERABLE_PROJECTILES, Layers.BUBBLES_FALLING, Layers.SCREEN_TOP }) {
                 Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.BUBBLES_FALLING), LayerMask.NameToLayer(layer));
             }
+            Physics2D.IgnoreLayerCollision(LayerMask.NameToLayer(Layers.INVULNERABLE_PROJECTILES), LayerMask.NameToLayer(Layers.GRID));
             // Job 2: the cannon turns a touch into an angle through this camera; it scrolls with the level.
             Transform scroll = bootstrap.levelScrollEngine.transform;
             Camera camera = bootstrap.gameplayCameraEngine.cameraHere;

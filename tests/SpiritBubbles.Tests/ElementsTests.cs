@@ -180,13 +180,18 @@ namespace SpiritBubbles.Tests
                     Assert.Contains(holder.GridNodeData.adjacentNodes, n => n.BubbleData?.hinge != null && n.BubbleData.color != holder.color);
                 }
                 var hinged = GridBubbles().Where(b => b.hinge != null).ToList();
-                Shoot(play, At(holder), 0.5f);
+                Shoot(play, At(holder), 0);
+                for (int f = 0; f < 60 && powerUp.state == PowerUpState.OnBubble; f++) {
+                    play.Game.Run(new StringReader("frames 1"));
+                }
                 Assert.Equal(PowerUpState.Active, powerUp.state);
-                int grid = GridBubbles().Count();
+                int grid = GridBubbles().Count();   // as the holder's pop launches it
                 play.Do("wait " + (powerUp.expirationTimer + 3).ToString(System.Globalization.CultureInfo.InvariantCulture));
                 Assert.Empty(Get<LevelModel>().powerUpDataList);
                 // it acted on the grid: the bomb at once on the hinged bubbles no match reaches, the others after their launch
                 Assert.True(type == PowerUpType.Bomb ? hinged.Any(b => b.state != BubbleState.Grid) : GridBubbles().Count() < grid);
+                // the jumping bomb and the firecracker fly and explode where they meet a bubble, before their time runs out
+                Assert.True(type != PowerUpType.JumpingBomb && type != PowerUpType.Firecracker || powerUp.expirationTimer > 0, "it exploded only as its time ran out");
                 Assert.DoesNotContain("[exception]", play.Log.ToString());
             }
         }
