@@ -122,7 +122,7 @@ namespace SpiritBubbles.Host
             }
             switch (words[0]) {
                 case "frames": RunFrames(int.Parse(words[1])); break;
-                case "wait": RunFrames((int)Math.Ceiling(float.Parse(words[1]) * FRAMES_PER_SECOND)); break;
+                case "wait": RunFrames((int)Math.Ceiling(Float(words[1]) * FRAMES_PER_SECOND)); break;
                 case "tap": Tap(line.Trim().Substring(4).Trim()); break;
                 case "touch": Touch(Float(words[1]), Float(words[2]), true); break;
                 case "release": Touch(Float(words[1]), Float(words[2]), false); break;
