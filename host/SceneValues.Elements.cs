@@ -60,7 +60,7 @@ namespace SpiritBubbles.Host
             // along its length, starting at the pin), meeting shots as the round bouncer does.
             bootstrap.bouncersEngine.prefabs.stringBouncerConnectionPrefab = Prefab("stringBouncerConnectionPrefab", "{'$type':'UnityEngine.BoxCollider2D','size':{'x':0.2,'y':1},'offset':{'x':0,'y':0.5}}"
                 + ",{'$type':'alsanor.spiritbubbles.gameplay.StringBouncerConnectionBehaviour','boxCollider':'@'}", "", Tags.BOUNCER, LayerMask.NameToLayer(Layers.BOUNCERS)).GetComponent<StringBouncerConnectionBehaviour>();
-            spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}");
+            spikes.rectangularSpikesPrefab = Prefab("rectangularSpikesPrefab", "{'$type':'UnityEngine.BoxCollider2D'},{'$type':'alsanor.spiritbubbles.gameplay.SpikesBehaviour'}", "", Tags.SPIKE);
             // Elements job 2 (power-ups): the cauldron along the bottom, under the cannon and above the sensor that removes what
             // falls, catches the falling bubbles and shards that charge the companion.
             CauldronBehaviour cauldron = Blank<CauldronBehaviour>("cauldron", bootstrap.levelScrollEngine);
