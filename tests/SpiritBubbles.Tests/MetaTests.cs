@@ -326,6 +326,8 @@ namespace SpiritBubbles.Tests
                 Assert.Equal(cleared + 1, AndroidNotifications.ClearCount);
                 play.Do("pause\nwait 1");
                 Assert.Equal(new[] { "San" }, AndroidNotifications.Scheduled.Select(n => n.Title.Split(' ')[0]));
+                play.Do("resume\nwait 1\npause\nwait 1"); // back too briefly to clear them: they are not scheduled twice
+                Assert.Equal(new[] { "San" }, AndroidNotifications.Scheduled.Select(n => n.Title.Split(' ')[0]));
             }
         }
 

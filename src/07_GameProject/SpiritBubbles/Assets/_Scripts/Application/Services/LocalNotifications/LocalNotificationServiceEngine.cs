@@ -37,6 +37,7 @@ namespace alsanor.spiritbubbles.application
 
                 if (_didCancelNotifications)
                 {
+                    _didCancelNotifications = false;
                     SBDebug.AddBreadcrumb("Should schedule local notifications");
                     _onShouldScheduleLocalNotifications.Dispatch();
                 }
