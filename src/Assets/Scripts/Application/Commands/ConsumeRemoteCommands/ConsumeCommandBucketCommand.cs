@@ -357,6 +357,9 @@ namespace alsanor.spiritbubbles.application
     public class ConsumeUnlockLevelSbsCommand : BaseConsumeSbsCommand<ConsumeUnlockLevelSbsCommand.Data>
     {
         [Inject]
+        public CommandFactory _commandFactory { private get; set; }
+
+        [Inject]
         public UserDataModel _userDataModel { private get; set; }
 
         protected override SbsCommandType Type
@@ -393,6 +396,7 @@ namespace alsanor.spiritbubbles.application
                 progress.SetLevelProgress(node, mergedProgress);
             }
 
+            _commandFactory.Get<SaveUserDataCommand>().Execute();
             return true;
         }
 
