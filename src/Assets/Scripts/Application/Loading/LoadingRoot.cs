@@ -47,7 +47,7 @@ namespace alsanor.spiritbubbles
 		{
 			string loadingText = L.Format( LocaKeys.LOADING_loading );
 			
-			DOTween.Sequence().SetRecyclable( true ).SetAutoKill( true ).SetLoops( -1 ).SetUpdate( true )
+			DOTween.Sequence().SetRecyclable( true ).SetAutoKill( true ).SetLoops( -1 ).SetUpdate( true ).SetLink( gameObject )
 			       .InsertCallback( 0 , () => loadingLabel.text = loadingText + "." )
 			       .InsertCallback( 0.2f , () => loadingLabel.text = loadingText + ".." )
 			       .InsertCallback( 0.4f , () => loadingLabel.text = loadingText + "..." )
