@@ -14,7 +14,6 @@ namespace UnityEngine
     public class PolygonCollider2D : Collider2D
     {
         public Vector2[] points { get; set; } = { new Vector2(-0.5f, -0.5f), new Vector2(0.5f, -0.5f), new Vector2(0.5f, 0.5f), new Vector2(-0.5f, 0.5f) };
-        public int GetTotalPointCount() => points.Length;
     }
 
     public struct ContactPoint2D

@@ -11,7 +11,7 @@ public class PolygonColliderToMesh : MonoBehaviour {
         int pointCount = 0;
 
         PolygonCollider2D col = gameObject.GetComponent<PolygonCollider2D>();
-        pointCount = col.GetTotalPointCount();
+        pointCount = col.points.Length;
         
         MeshFilter meshFilter = GetComponent<MeshFilter>();
         Mesh mesh = new Mesh();
