@@ -19,7 +19,7 @@ namespace alsanor.spiritbubbles.gameplay
             {
                 if (TagsHelper.IsConnectableToGrid(collider.tag) || collider.CompareTag(Tags.MINE_CART) || collider.CompareTag(Tags.OBJECTIVE_BALLOON))
                 {
-                    if (collider.attachedRigidbody.velocity.magnitude > MOVING_VELOCITY_TRESHOLD || collider.attachedRigidbody.angularVelocity > MOVING_ANGULAR_VELOCITY_TRESHOLD)
+                    if (collider.attachedRigidbody.velocity.magnitude > MOVING_VELOCITY_TRESHOLD || Mathf.Abs(collider.attachedRigidbody.angularVelocity) > MOVING_ANGULAR_VELOCITY_TRESHOLD)
                     {
                         hasElementsThatAreMovingFast = true;
                         minX = Mathf.Min(minX, collider.transform.position.x - 0.5f);
