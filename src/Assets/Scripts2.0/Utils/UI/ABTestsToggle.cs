@@ -30,6 +30,8 @@ namespace alsanor.spiritbubbles
                 _toggles.Add(toggle);
                 toggle.onValueChanged.AddListener((arg0) => {
                     Toggle selectedToggle = _toggles.Find(t => t.isOn);
+                    if (selectedToggle == null)
+                        return;
                     string groupKey = selectedToggle.name;
                     GroupChangedSignal.Dispatch(groupKey);
                 });
