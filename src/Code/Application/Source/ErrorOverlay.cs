@@ -32,6 +32,7 @@ namespace alsanor.spiritbubbles {
             var instance = Instance;
             var exceptionText = ex.errorClass + "\n\n" + ex.errorMessage + "\n\n" + ex.stackTrace;
             if (!instance && !isLoading) {
+                CI_PushExceptionText(exceptionText);
                 SceneManager.LoadScene("ErrorOverlay", LoadSceneMode.Additive);
                 isLoading = true;
             } else {
