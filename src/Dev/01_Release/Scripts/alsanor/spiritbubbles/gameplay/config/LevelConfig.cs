@@ -181,6 +181,16 @@ namespace alsanor.spiritbubbles.gameplay.config
                 }
             }
 
+            foreach (var logicField in typeof(LevelLogicConfig).GetFields())
+            {
+                var soLogicField = typeof(LevelConfigSO).GetField(logicField.Name);
+                var soLogicVal = soLogicField != null ? soLogicField.GetValue(this) : null;
+                if (soLogicVal != null)
+                {
+                    logicField.SetValue(resultConfig.logic, soLogicVal);
+                }
+            }
+
             return resultConfig;
         }
     }
