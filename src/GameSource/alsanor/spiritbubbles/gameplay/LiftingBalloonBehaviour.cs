@@ -43,7 +43,7 @@ namespace alsanor.spiritbubbles.gameplay
 
 		public void Disconnect()
 		{
-			Destroy(rope.gameObject);
+			rope.gameObject.SetActive(false);
 			Destroy(_joint);
 		}
 
