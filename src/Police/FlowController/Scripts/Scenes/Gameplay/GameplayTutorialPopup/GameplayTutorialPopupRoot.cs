@@ -107,7 +107,9 @@ namespace alsanor.spiritbubbles.gameplay {
         }
 
         void StopTutorialAnimation() {
-            _sceneAnimator.StopAnimation();
+            if(_sceneAnimator) {
+                _sceneAnimator.StopAnimation();
+            }
         }
 
         void HideCloseButton() {
