@@ -40,7 +40,8 @@ namespace alsanor.spiritbubbles.gameplay
 			{
 				_mineCartObjectiveModel.waypoints.Sort((w1, w2) => w1.editorIndex.CompareTo(w2.editorIndex));
 				_mineCartObjectiveModel.waypoints[0].state = MineCartWaypointState.Passed;
-				_mineCartObjectiveModel.waypoints[1].state = MineCartWaypointState.Next;
+				if (_mineCartObjectiveModel.waypoints.Count > 1)
+					_mineCartObjectiveModel.waypoints[1].state = MineCartWaypointState.Next;
 				_mineCartObjectiveModel.nextWaypointIndex = 1;
 
 				firstWayPoint = _mineCartObjectiveModel.waypoints[0];
