@@ -29,7 +29,7 @@ namespace DG.Tweening
         internal LoopType loopType;
         internal float duration, position, overshoot = 1.70158f;
         internal Ease ease = Ease.OutQuad;
-        internal TweenCallback onComplete;
+        internal TweenCallback onComplete, onKill;
 
         protected Tween()
         {
@@ -98,6 +98,7 @@ namespace DG.Tweening
             if (!active) return;
             active = false;
             Live.Remove(this);
+            Call(onKill);
             (this as Sequence)?.KillChildren();
         }
 
@@ -303,6 +304,7 @@ namespace DG.Tweening
         public static T SetAutoKill<T>(this T t, bool autoKillOnCompletion = true) where T : Tween { t.autoKill = autoKillOnCompletion; return t; }
         public static T SetRecyclable<T>(this T t, bool recyclable = true) where T : Tween => t;
         public static T OnComplete<T>(this T t, TweenCallback action) where T : Tween { t.onComplete = action; return t; }
+        public static T OnKill<T>(this T t, TweenCallback action) where T : Tween { t.onKill = action; return t; }
     }
 
     static class Eases

@@ -33,12 +33,13 @@ namespace alsanor.spiritbubbles.gameplay
                 .Insert(1, canvasGroup.DOFade(1, 0.3f))
                 .SetAutoKill()
                 .SetRecyclable()
-                .SetUpdate(true);
+                .SetUpdate(true)
+                .OnKill(() => _showSequence = null);
 
         }
         public void Hide()
         {
-            _showSequence.Kill();
+            _showSequence?.Kill();
 
             canvasGroup.DOFade(0, 0.3f)
                 .OnComplete(DestroyScene)
