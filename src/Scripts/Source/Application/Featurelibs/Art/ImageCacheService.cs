@@ -78,7 +78,7 @@ namespace alsanor.spiritbubbles.application
 			var tex = new Texture2D(4, 4);
 			tex.LoadImage(data);
 
-			if (image == null) 
+			if (image == null || (int) image.sprite.rect.width != tex.width || (int) image.sprite.rect.height != tex.height) 
 			{
 				if (_xoffset + tex.width > _texture.width) 
 				{
@@ -104,8 +104,8 @@ namespace alsanor.spiritbubbles.application
 
 			Color[] colors = tex.GetPixels();
 			Rect dest = image.sprite.rect;
-			_texture.SetPixels((int) dest.x, (int) dest.y, (int) dest.width, (int) dest.height, colors);
-			_texture.Apply();
+			image.sprite.texture.SetPixels((int) dest.x, (int) dest.y, (int) dest.width, (int) dest.height, colors);
+			image.sprite.texture.Apply();
 
 			return image;
 		}
