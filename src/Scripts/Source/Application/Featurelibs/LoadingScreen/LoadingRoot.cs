@@ -50,6 +50,7 @@ namespace alsanor.spiritbubbles.application
 				.SetRecyclable(true)
 				.SetAutoKill(true)
 				.SetLoops(-1)
+				.SetId(this)
 				.SetUpdate(true)
 				.InsertCallback(0, ()  => { loadingLabel.text = loadingText + "."; })
 					.InsertCallback(.2f, ()  => { loadingLabel.text = loadingText + ".."; })
@@ -62,6 +63,7 @@ namespace alsanor.spiritbubbles.application
 		void Dismiss() { 
 
 			_timeoutBehaviour.StopTimeoutRoutine();
+			DOTween.Kill(this);
 
 			SBDebug.AddBreadcrumb("Dismiss Loading screen");
 			Destroy(gameObject);
