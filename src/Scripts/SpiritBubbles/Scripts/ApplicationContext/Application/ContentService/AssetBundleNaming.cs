@@ -4,7 +4,7 @@ namespace alsanor.spiritbubbles.application
   {
     public static string Normalize(string s)
     {
-      return s.ToLower().Replace(" ", "_");
+      return s.ToLowerInvariant().Replace(" ", "_");
     }
 
     public static string SceneAssetBundle(string cityId, string sceneId)
