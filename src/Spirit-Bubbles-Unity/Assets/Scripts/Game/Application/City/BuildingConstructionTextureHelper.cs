@@ -48,6 +48,10 @@ namespace alsanor.spiritbubbles.city
 
 			Graphics.Blit(intermediateTexture, destTexture, crosshatchMat);
 			Graphics.Blit(intermediateTexture, destTexture, outlineMat);
+
+			RenderTexture.ReleaseTemporary(intermediateTexture);
+			Destroy(crosshatchMat);
+			Destroy(outlineMat);
 		
 			return destTexture;
 		}
