@@ -23,6 +23,7 @@ namespace alsanor.spiritbubbles.city
 		public Image upgradeButtonCoinIcon;
 
 		private NodePath _nodePath;
+		private bool _isUpgrading;
 
 		[Inject]
 		public CommandFactory _commandFactory { private get; set; }
@@ -45,6 +46,7 @@ namespace alsanor.spiritbubbles.city
 		public override void Configure(NodePath nodePath)
 		{
 			_nodePath = nodePath;
+			_isUpgrading = false;
 			FactoryUpgradeParameters factoryUpgradeParameters = _commandFactory.Get<CalculateFactoryUpgradeParametersCommand>()
 																			   .Execute(nodePath);
 
@@ -72,6 +74,11 @@ namespace alsanor.spiritbubbles.city
 
 		private void HandleUpgradeButtonClicked()
 		{
+			if (_isUpgrading)
+			{
+				return;
+			}
+			_isUpgrading = true;
 			StartCoroutine(UpgradeRoutine());
 		}
 
@@ -79,6 +86,7 @@ namespace alsanor.spiritbubbles.city
 		{
 			var upgradeFactoryCommand = _commandFactory.Get<UpgradeFactoryCommand>();
 			yield return upgradeFactoryCommand.ExecuteAsync(_nodePath);
+			_isUpgrading = upgradeFactoryCommand.WasSuccessful;
 
 			if (upgradeFactoryCommand.WasSuccessful)
 			{
