@@ -25,7 +25,7 @@ namespace alsanor.spiritbubbles.gameplay
 				.From()
 				.OnComplete(() => _animationSequence.Play());
 
-			return _animationSequence.Duration() + FADE_DURATION;
+			return _animationSequence.Duration(false) + FADE_DURATION;
 		}
 
 		public void StopAnimation()
