@@ -34,10 +34,10 @@ namespace alsanor.spiritbubbles.city
             List<NodePath> revealedNodePaths = GetMainRevealedNodes(removedBlocker);
             Dictionary<NodePath, List<NodePath>> revealedBranchesByRootNodes = GetAllBranchRevealedNodes(revealedNodePaths);
 
-            RevealBranch(revealedNodePaths);
+            yield return RevealBranch(revealedNodePaths);
             foreach (KeyValuePair<NodePath, List<NodePath>> branch in revealedBranchesByRootNodes)
             {
-                RevealBranch(branch.Value);
+                yield return RevealBranch(branch.Value);
             }
 
             yield return new WaitForSeconds(0.25f);
@@ -54,7 +54,7 @@ namespace alsanor.spiritbubbles.city
                 {
                     revealedNodes.AddRange(GetBranchNodes(branch));
                 }
-                RevealBranch(revealedNodes);
+                yield return RevealBranch(revealedNodes);
             }
 
             NodePath nextBlockerNodePath = GetNextBlocker(removedBlocker);
