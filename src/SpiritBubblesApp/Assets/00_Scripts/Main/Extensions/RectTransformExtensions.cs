@@ -16,10 +16,11 @@ static public class RectTransformExtensions
 	/** Gets the camera-position anchors of the rect */
 	static public Rect GetScreenRect(this RectTransform rectTransform, Camera camera)
 	{
-		Rect screenRect = GetScreenRect(rectTransform);
+		Vector3[] corners = new Vector3[4];
+		rectTransform.GetWorldCorners(corners);
 		
-		Vector3 minPoint = camera.WorldToScreenPoint(screenRect.min);
-		Vector3 maxPoint = camera.WorldToScreenPoint(screenRect.max);
+		Vector3 minPoint = camera.WorldToScreenPoint(corners[0]);
+		Vector3 maxPoint = camera.WorldToScreenPoint(corners[2]);
 		
 		return new Rect(minPoint, maxPoint - minPoint);
 	}
