@@ -98,7 +98,7 @@ namespace SpiritBubbles.Tests
             using (var play = new Play(Earned(21, 2, 2000, 0))) {
                 string select = play.Do("wait 5\ntap Building11\nwait 3\ntap buildButton\nwait 3");
                 Assert.Contains("factory3/priceLabel \"2,000\"", select);
-                Assert.Contains("coinsLabel \"1,500\"", play.Do("tap factory1/button\nwait 8"));
+                Assert.Contains("coinsLabel \"1,500\"", play.Do("tap factory1/button\ntap factory1/button\nwait 8"));
 
                 // Half an hour later: one Common a minute.
                 var factory = City<CityModel>().GetBuildingProgress(new NodePath(1, 1, 11)).factoryProgress;
@@ -107,7 +107,9 @@ namespace SpiritBubbles.Tests
                 Assert.Equal(30, Amount(Resource.Type.Common));
 
                 Assert.Contains("upgradeButtonLabel \"1,500\"", play.Do("tap upgradeButtonRenderer\nwait 3"));
-                Assert.Contains("coinsLabel \"0\"", play.Do("tap upgradeButton\nwait 6"));
+                string upgraded = play.Do("tap upgradeButton\ntap upgradeButton\nwait 6"); // a second tap does nothing more
+                Assert.Contains("coinsLabel \"0\"", upgraded);
+                Assert.DoesNotContain("OutOfCoinsRoot", upgraded);
                 Assert.Equal(1, factory.upgradeTierIndex);
                 Assert.Contains("OutOfCoinsRoot/shopButton [button]", play.Do("tap upgradeButtonRenderer\nwait 3\ntap upgradeButton\nwait 3"));
                 Assert.Equal(1, factory.upgradeTierIndex);
@@ -156,7 +158,7 @@ namespace SpiritBubbles.Tests
                 play.Do("tap closeButton\nwait 3");
 
                 Assert.Contains("TraderDialogRoot/tradeButton [button]", play.Do("tap Building19\nwait 3"));
-                Assert.Contains("coinsLabel \"50\"", play.Do("tap tradeButton\nwait 6"));
+                Assert.Contains("coinsLabel \"50\"", play.Do("tap tradeButton\ntap tradeButton\nwait 6"));
                 Assert.Equal(0, Amount(Resource.Type.Common));
                 Assert.Equal(5, Amount(Resource.Type.Rare));
                 Assert.Equal(1, City<UserDataModel>().inventory.removeHingeBoostAmount);

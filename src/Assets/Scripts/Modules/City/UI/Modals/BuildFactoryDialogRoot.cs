@@ -98,6 +98,7 @@ namespace alsanor.spiritbubbles.city
         {
             if (!_isSelectableFactory)
             {
+                buildButton.interactable = false;
                 StartCoroutine(BuildRoutine());
             }
             else

@@ -69,6 +69,7 @@ namespace alsanor.spiritbubbles.city
 
 		private void HandleBuildButtonClicked()
 		{
+			buildButton.interactable = false;
 			StartCoroutine(BuildRoutine());
 		}
 

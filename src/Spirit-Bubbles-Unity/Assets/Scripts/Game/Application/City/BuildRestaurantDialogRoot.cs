@@ -54,6 +54,7 @@ namespace alsanor.spiritbubbles.city
 		}
 		private void HandleClaimButtonClicked()
 		{
+			claimButton.interactable = false;
 			StartCoroutine(ClaimRoutine());
 		}
 

@@ -75,6 +75,7 @@ namespace alsanor.spiritbubbles.city
 
 		private void HandleBuildButtonClicked()
 		{
+			buildButton.interactable = false;
 			StartCoroutine(BuildRoutine());
 		}
 

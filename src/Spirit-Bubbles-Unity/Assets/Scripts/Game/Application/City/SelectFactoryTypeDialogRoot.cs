@@ -17,6 +17,7 @@ namespace alsanor.spiritbubbles.city
 		public TextMeshProUGUI nameLabel;
 
 		private NodePath _nodePath;
+		private bool _isBuilding;
 
 		[Inject]
 		public CommandFactory _commandFactory { private get; set; }
@@ -74,6 +75,11 @@ namespace alsanor.spiritbubbles.city
 
 		private void HandleBuildButtonClicked(Resource.Type type)
 		{
+			if (_isBuilding)
+			{
+				return;
+			}
+			_isBuilding = true;
 			StartCoroutine(BuildRoutine(type));
 		}
 
@@ -82,6 +88,7 @@ namespace alsanor.spiritbubbles.city
 			var buildFactoryCommand = _commandFactory.Get<BuildFactoryCommand>();
 			buildFactoryCommand.Configure(type, true);
 			yield return buildFactoryCommand.ExecuteAsync(_nodePath);
+			_isBuilding = buildFactoryCommand.WasSuccessful;
 			if (buildFactoryCommand.WasSuccessful)
 			{
 				Dismiss(BuildResult.Built(buildFactoryCommand.netCoins, buildFactoryCommand.netResources));

@@ -111,6 +111,7 @@ namespace alsanor.spiritbubbles.city
 
 		private void HandleClaimButtonClicked()
 		{
+			tradeButton.interactable = false;
 			StartCoroutine(ClaimRoutine());
 		}
 
