@@ -1,0 +1,9 @@
+namespace alsanor.spiritbubbles.gameplay.config
+{
+    public enum GameplayStoryElementType
+    {
+        AimingArrow,
+        ExclamationMarks,
+        ScrollBlock
+    }
+}
