@@ -46,7 +46,6 @@ namespace alsanor.spiritbubbles.city
 		public override void Configure(NodePath nodePath)
 		{
 			_nodePath = nodePath;
-			_isUpgrading = false;
 			FactoryUpgradeParameters factoryUpgradeParameters = _commandFactory.Get<CalculateFactoryUpgradeParametersCommand>()
 																			   .Execute(nodePath);
 
